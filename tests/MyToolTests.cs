@@ -59,6 +59,7 @@ namespace wConfigTool.Tests
         [Theory]
         [InlineData(typeof(SingleConfig))]
         [InlineData(typeof(BatchConfig))]
+        [InlineData(typeof(DisplayResult))]
         public void ConfigFormsCountEachSelectedConfirmationOnce(Type formType)
         {
             MyGlobalVar.SelectSerialNumList.Clear();

@@ -86,7 +86,7 @@ namespace wConfigTool
                     // a 20-character address gives 300 + 5*7 = 335.
                     label3LocationX += (len - 15) * 7;
                 }
-                label3.Location = new Point(label3LocationX, label1.Location.Y);
+                label3.Location = new Point(label3LocationX, LinkToIE.Location.Y);
             }
         }
         
@@ -322,9 +322,10 @@ namespace wConfigTool
             t_byte = MyTool.ReserveBytes(t_byte);
             //判断协议头
             int i_protocol_head = BitConverter.ToUInt16(t_byte, 0);
-            // Packets with any other head value are skipped, but they still reach the final log
-            // line.
-            if (i_protocol_head == 0xB9B9)  //如果是正确的报文
+            // Only the device head 0xB999, the one SingleConfig and BatchConfig accept too, is
+            // parsed. Packets with any other head value are skipped, but they still reach the
+            // final log line.
+            if (i_protocol_head == 0xB999)  //如果是正确的报文
             {
                 byte[] header_package = new byte[16];
                 System.Buffer.BlockCopy(Data, 0, header_package, 0, 16);
