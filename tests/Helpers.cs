@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -28,6 +31,37 @@ namespace wConfigTool.Tests
         {
             Field<Button>(form, button, type).PerformClick();
             Application.DoEvents();
+        }
+
+        public static T Find<T>(Form form, string name) where T : Control
+        {
+            Control[] found = form.Controls.Find(name, true);
+            return 0 == found.Length ? null : (T)found[0];
+        }
+
+        /// <summary>
+        /// Plays the devices' port on loopback, to catch what the tool sends.
+        /// </summary>
+        public static UdpClient Device()
+        {
+            return new UdpClient(new IPEndPoint(IPAddress.Loopback, 22001)) { Client = { ReceiveTimeout = 1500 } };
+        }
+
+        /// <summary>
+        /// The plain data of the next packet the tool sent, with its type; null when none came.
+        /// </summary>
+        public static string Receive(UdpClient device, out ushort type)
+        {
+            type = 0;
+            IPEndPoint from = null;
+            try
+            {
+                return Encoding.UTF8.GetString(MyTool.Get_RecvData(device.Receive(ref from), out type));
+            }
+            catch (SocketException)
+            {
+                return null;
+            }
         }
 
         /// <summary>

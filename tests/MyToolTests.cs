@@ -68,6 +68,10 @@ namespace wConfigTool.Tests
             var form = (System.Windows.Forms.Form)Activator.CreateInstance(formType);
             IntPtr handle = form.Handle;
             byte[] confirm = MyTool.Get_SendData(6, Encoding.Default.GetBytes("SN1"));
+            byte[] badCrc = (byte[])confirm.Clone();
+            badCrc[11] ^= 1;
+            Call(form, "DealData", null, badCrc);
+            Assert.Empty(MyGlobalVar.ConfigSuccessList);
             Call(form, "DealData", null, confirm);
             Call(form, "DealData", null, confirm);
             Call(form, "DealData", null, MyTool.Get_SendData(6, Encoding.Default.GetBytes("SN2")));

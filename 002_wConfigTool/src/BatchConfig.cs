@@ -606,7 +606,9 @@ namespace wConfigTool
             // A short limits the count to 32767 entries, which is far above any group size.
             short len = 0;//数量是16位
             string[] CombBox = new string[MyGroup.Controls.Count];
-            foreach (Control cons in MyGroup.Controls)
+            // A copy is walked: under Mono, SetError adds an icon control to the group, and walking
+            // the live collection would reach each new icon and never end.
+            foreach (Control cons in new ArrayList(MyGroup.Controls))
             {
                 if (cons.Name == SenderCheckBox.Name)
                     continue;
@@ -1019,6 +1021,8 @@ namespace wConfigTool
         {
             StringWriter sw = new StringWriter();
             JsonWriter writer = new JsonTextWriter(sw);
+            // The public platform unless a 2140/2170 address is packed below.
+            MyGlobalVar.isPublicPlat = true;
             writer.WriteStartObject();
             writer.WritePropertyName("data");
             writer.WriteStartArray();
@@ -1078,13 +1082,6 @@ namespace wConfigTool
                             // started.
                             string Keys = SelectInfoort.SelectIndexToKey[SenderSel.SelectedIndex];
                             var Values = int.Parse(Keys);
-                            // A select whose chosen key is 0 sets isPublicPlat back to true, and
-                            // this happens after any 2140/2170 input only if that select comes
-                            // later in the Hashtable enumeration, which has no guaranteed order.
-                            if (Values == 0)
-                            {
-                                MyGlobalVar.isPublicPlat = true;
-                            }
                             writer.WriteStartObject();
                             writer.WritePropertyName(CurKey);
                             writer.WriteValue(Values);

@@ -814,7 +814,9 @@ namespace wConfigTool
             // only those of the chosen option.
             string[] SelectChildName = new string[groupBox.Controls.Count];//创建一个String数组 存储它的子集合signedname信息  
 
-            foreach (Control con in groupBox.Controls) //遍历group元素中的所有控件 
+            // A copy is walked: under Mono, SetError adds an icon control to the group, and walking
+            // the live collection would reach each new icon and never end.
+            foreach (Control con in new ArrayList(groupBox.Controls)) //遍历group元素中的所有控件 
             {
                 if (con.Name == CurCheck.Name) //如果是check自身就跳过
                     continue;
