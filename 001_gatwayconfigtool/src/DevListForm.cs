@@ -6,7 +6,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using SharpPcap;
-using SharpPcap.Packets;
+using SharpPcap.LibPcap;
 using System.Text;
 
 namespace gatway_config_tool
@@ -363,7 +363,7 @@ namespace gatway_config_tool
             // are dropped.
             Refres_Fun();
             // The capture thread is restarted only when the card actually changes. Closing the old
-            // device makes its GetNextRawPacket throw, which ends that thread.
+            // device makes its GetNextPacket throw, which ends that thread.
             if (Con_NetCard.SelectedItem.ToString() != Global_Class.sel_net_card_name)
             {
                 if (null != Global_Class.sel_net_card_name)
@@ -459,6 +459,14 @@ namespace gatway_config_tool
         {
             try
             {
+                // The card is opened before the caller sends the discovery frame, which a card
+                // that is not open yet would drop.
+                LibPcapLiveDevice device = Net_Card_Class.Get_Net_Card_Dev(Global_Class.sel_net_card_name);
+                // Promiscuous mode with a 1000 ms read timeout; after a timeout the packet can be
+                // null, and that is skipped.
+                device.Open(DeviceModes.Promiscuous, 1000);
+                // 过滤掉TCP、UDP、ARP和IGMP数据包
+                device.Filter = "not tcp and not udp and not arp and not igmp";
 
                 // A background thread, so a thread blocked in capture does not keep the process
                 // alive after the form closes.
@@ -480,22 +488,23 @@ namespace gatway_config_tool
         #region // 对接受到的数据包进行处理
         /// <summary>
         /// Runs on the capture thread for the card selected when it starts. It exits only when the
-        /// device is closed and GetNextRawPacket throws.
+        /// device is closed and GetNextPacket throws.
         /// </summary>
         private void Cap_Packet()
         {
-            LivePcapDevice device = Net_Card_Class.Get_Net_Card_Dev(Global_Class.sel_net_card_name);
-            // Promiscuous mode with a 1000 ms read timeout; after a timeout the packet can be
-            // null, and that is skipped.
-            device.Open(DeviceMode.Promiscuous, 1000);
-            // 过滤掉TCP、UDP、ARP和IGMP数据包
-            device.SetFilter("not tcp and not udp and not arp and not igmp");
-            RawPacket packet = null;
+            LibPcapLiveDevice device = Net_Card_Class.Get_Net_Card_Dev(Global_Class.sel_net_card_name);
+            RawCapture packet = null;
+            PacketCapture capture;
             while (true)
             {
                 try
                 {
-                    packet = device.GetNextRawPacket();
+                    // Close_Net_Card_Dev takes the same lock, so the card is never closed while
+                    // libpcap is reading from it (that crashed the process under Linux).
+                    lock (device)
+                    {
+                        packet = GetPacketStatus.PacketRead == device.GetNextPacket(out capture) ? capture.GetPacket() : null;
+                    }
                 }
                 catch (Exception)
                 {

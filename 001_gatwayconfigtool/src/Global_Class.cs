@@ -24,6 +24,8 @@ namespace gatway_config_tool
 
         // 接收设备返回的配置数据
         public static Recv_Class recv_class = new Recv_Class();
+        // 用户填写的配置数据(Config_Class的JSON) 发给所有选中的设备
+        public static byte[] config_buff;
 
         // 网关配置密码,修改密码需要重新编译生成exe
         public static string gatway_config_password = "<GATEWAY_CONFIG_PASSWORD>";

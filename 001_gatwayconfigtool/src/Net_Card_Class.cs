@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using SharpPcap;
-using SharpPcap.Packets;
+using SharpPcap.LibPcap;
 
 namespace gatway_config_tool
 {
@@ -18,7 +18,7 @@ namespace gatway_config_tool
         /// </summary>
         public static void Net_Card_Class_Init()
         {
-            LivePcapDeviceList devices = LivePcapDeviceList.Instance;
+            LibPcapLiveDeviceList devices = LibPcapLiveDeviceList.Instance;
 
             if (devices.Count < 1)
             {
@@ -30,7 +30,7 @@ namespace gatway_config_tool
             int len;
             byte[] mac = new byte[possible_len];
             //统计各网卡的信息
-            foreach (LivePcapDevice dev in devices)
+            foreach (LibPcapLiveDevice dev in devices)
             {
                 try
                 {
@@ -41,7 +41,7 @@ namespace gatway_config_tool
                         continue;
                     }
                     mac = dev.Interface.MacAddress.GetAddressBytes();
-                    name_to_mac_info.Add(dev.FriendlyName, mac);
+                    name_to_mac_info.Add(dev.Interface.FriendlyName, mac);
                 }
                 catch (Exception)
                 {
@@ -59,16 +59,16 @@ namespace gatway_config_tool
         }
 
         // 查找指定的设备，进行打开
-        static LivePcapDevice live_dev;
+        static LibPcapLiveDevice live_dev;
         static Hashtable net_card_dic = new Hashtable();
         /// <summary>
         /// live_dev and packet are static and shared, so calls to Send from more than one thread
         /// overwrite each other's values.
         /// </summary>
-        static RawPacket packet;
-        public static LivePcapDevice Get_Net_Card_Dev(string net_card_name)
+        static byte[] packet;
+        public static LibPcapLiveDevice Get_Net_Card_Dev(string net_card_name)
         {
-            LivePcapDevice ret = (LivePcapDevice)net_card_dic[net_card_name];
+            LibPcapLiveDevice ret = (LibPcapLiveDevice)net_card_dic[net_card_name];
             return ret;
         }
 
@@ -81,7 +81,7 @@ namespace gatway_config_tool
             try
             {
                 live_dev = Get_Net_Card_Dev(net_card_name);
-                packet = new RawPacket(DateTime.Now, data);
+                packet = data;
                 live_dev.SendPacket(packet);
             }
             catch (Exception)
@@ -94,19 +94,19 @@ namespace gatway_config_tool
         public static void Init_Net_All_Net_Card()
         {
 
-            LivePcapDeviceList devices = LivePcapDeviceList.Instance;
+            LibPcapLiveDeviceList devices = LibPcapLiveDeviceList.Instance;
 
             if (devices.Count < 1)
             {
                 return;
             }
             // 循环遍历网卡信息
-            foreach (LivePcapDevice dev in devices)
+            foreach (LibPcapLiveDevice dev in devices)
             {
                 try
                 {
                     // 注：初始化网卡的大小的时候已经做过判断了，此时理论上不会出现异常了
-                    net_card_dic.Add(dev.FriendlyName, dev);
+                    net_card_dic.Add(dev.Interface.FriendlyName, dev);
                 }
                 catch
                 {
@@ -122,8 +122,12 @@ namespace gatway_config_tool
         public static void Close_Net_Card_Dev(string net_card_name)
         {
             // A name that is not registered gives null here, and calling Close on it throws.
-            LivePcapDevice tp = (LivePcapDevice)net_card_dic[net_card_name];
-            tp.Close();
+            LibPcapLiveDevice tp = (LibPcapLiveDevice)net_card_dic[net_card_name];
+            // 等待收包线程读完当前的包再关闭
+            lock (tp)
+            {
+                tp.Close();
+            }
             return;
         }
         #endregion

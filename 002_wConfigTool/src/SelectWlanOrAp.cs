@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using gatway_config_tool;
 
 namespace wConfigTool
 {
@@ -25,11 +26,27 @@ namespace wConfigTool
         }
 
         /// <summary>
-        /// 无线网卡为2 有线网卡为3 清除故障为9(同时打开清除故障模式)
+        /// 无线网卡为2 有线网卡为3 清除故障为9(同时打开清除故障模式) 网关配置打开网关界面
         /// </summary>
         private void Next_Click(object sender, EventArgs e)
         {
             MyGlobalVar.SelClearFault = 0;
+            if (SelGatway.Checked)
+            {
+                // 网卡信息只加载一次
+                if (0 == Net_Card_Class.name_to_mac_info.Count)
+                {
+                    Net_Card_Class.Net_Card_Class_Init();
+                    Net_Card_Class.Init_Net_All_Net_Card();
+                }
+                new DevListForm().ShowDialog();
+                // 网关界面点击返回时留在本界面 直接关闭网关界面则结束程序
+                if (1 != Global_Class.user_choice_form)
+                {
+                    this.Close();
+                }
+                return;
+            }
             if (SelWlan.Checked)
             {
                 MyGlobalVar.UserChoiceForm = 2;
@@ -67,6 +84,7 @@ namespace wConfigTool
             this.SelWlan = new System.Windows.Forms.RadioButton();
             this.SelAp = new System.Windows.Forms.RadioButton();
             this.SelClearFault = new System.Windows.Forms.RadioButton();
+            this.SelGatway = new System.Windows.Forms.RadioButton();
             this.Next = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
@@ -119,6 +137,15 @@ namespace wConfigTool
             this.SelClearFault.TabIndex = 4;
             this.SelClearFault.Text = "清除设备故障";
             // 
+            // SelGatway
+            // 
+            this.SelGatway.AutoSize = true;
+            this.SelGatway.Location = new System.Drawing.Point(60, 240);
+            this.SelGatway.Name = "SelGatway";
+            this.SelGatway.Size = new System.Drawing.Size(300, 16);
+            this.SelGatway.TabIndex = 5;
+            this.SelGatway.Text = "网关配置";
+            // 
             // Next
             // 
             this.Next.BackColor = System.Drawing.SystemColors.Control;
@@ -137,6 +164,7 @@ namespace wConfigTool
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(794, 430);
             this.Controls.Add(this.Next);
+            this.Controls.Add(this.SelGatway);
             this.Controls.Add(this.SelClearFault);
             this.Controls.Add(this.SelAp);
             this.Controls.Add(this.SelWlan);
@@ -160,6 +188,7 @@ namespace wConfigTool
         private System.Windows.Forms.RadioButton SelWlan;
         private System.Windows.Forms.RadioButton SelAp;
         private System.Windows.Forms.RadioButton SelClearFault;
+        private System.Windows.Forms.RadioButton SelGatway;
         private System.Windows.Forms.Button Next;
     }
 }
