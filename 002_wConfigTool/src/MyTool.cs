@@ -16,6 +16,8 @@ namespace wConfigTool
     static class MyTool
     {
         private const string LOGFILE = "wConfigTool.log";
+        // 收包线程和界面线程都会写日志
+        private static readonly object LogLock = new object();
         /// <summary>
         /// 报文头 设备回包的头部也是这个值
         /// </summary>
@@ -32,7 +34,7 @@ namespace wConfigTool
             try
             {
                 string line = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " [" + level + "] " + fileName + " " + funcName + " " + info + Environment.NewLine;
-                lock (LOGFILE) File.AppendAllText(LOGFILE, line, Encoding.UTF8);
+                lock (LogLock) File.AppendAllText(LOGFILE, line, Encoding.UTF8);
             }
             catch (Exception)
             {
