@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -258,12 +259,18 @@ namespace wConfigTool
             }
         }
         /// <summary>
-        /// 选择的网卡是否可用 Linux下lo的状态为Unknown 所以只排除Down
+        /// 已启用的网卡 Linux下lo的状态为Unknown 所以只排除Down
+        /// </summary>
+        public static IEnumerable<NetworkInterface> UpAdapters()
+        {
+            return NetworkInterface.GetAllNetworkInterfaces().Where(n => OperationalStatus.Down != n.OperationalStatus);
+        }
+        /// <summary>
+        /// 选择的网卡是否可用
         /// </summary>
         public static bool WireLessEnable()
         {
-            return NetworkInterface.GetAllNetworkInterfaces().Any(n => OperationalStatus.Down != n.OperationalStatus
-                && n.GetIPProperties().UnicastAddresses.Any(a => a.Address.ToString() == MyGlobalVar.LocalIp));
+            return UpAdapters().Any(n => n.GetIPProperties().UnicastAddresses.Any(a => a.Address.ToString() == MyGlobalVar.LocalIp));
         }
         #endregion
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -31,11 +30,11 @@ namespace wConfigTool
         }
 
         /// <summary>
-        /// 列出可以选择的网卡 Linux下lo的状态为Unknown 所以只排除Down
+        /// 列出可以选择的网卡：所有已启用的网卡
         /// </summary>
         private protected virtual List<AdapterInfo> GetAdapters()
         {
-            return GetIpv4Adapters(NetworkInterface.GetAllNetworkInterfaces().Where(n => OperationalStatus.Down != n.OperationalStatus), false);
+            return GetIpv4Adapters(MyTool.UpAdapters(), false);
         }
 
         private protected List<AdapterInfo> GetIpv4Adapters(IEnumerable<NetworkInterface> interfaces, bool isWireless)
