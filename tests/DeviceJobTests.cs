@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
@@ -14,7 +15,7 @@ namespace wConfigTool.Tests
     {
         const string Tpl100 = @"{""tpl"":[
 {""type"":""input"",""label"":""无线名称"",""index"":""1010"",""valid"":{""vtype"":""string""}},
-{""type"":""input"",""label"":""起始IP"",""index"":""2010"",""valid"":{""vtype"":""ip""}},
+{""type"":""input"",""label"":""起始IP"",""index"":""2010"",""valid"":{""vtype"":""ip"",""minLen"":""7""}},
 {""type"":""radio_group"",""label"":""接入平台"",""index"":""2100"",""options"":[{""label"":""公有"",""key"":""0""},{""label"":""私有"",""key"":""1"",""child"":[
  {""type"":""input"",""label"":""平台地址"",""index"":""2140"",""valid"":{""vtype"":""string""}}]}]},
 {""type"":""input"",""label"":""T100专有"",""index"":""4000"",""valid"":{""vtype"":""int""}}]}";
@@ -62,6 +63,8 @@ namespace wConfigTool.Tests
                 Click(form, "Next");
                 ushort type;
                 Assert.Null(Receive(device, out type));
+                // long enough for its minLen, and still marked for its format
+                Assert.NotEqual("", Field<ErrorProvider>(form, "MyError").GetError(Find<TextBox>(form, "2010")));
 
                 Find<TextBox>(form, "2010").Text = "192.168.1.5";
                 Click(form, "Next");
@@ -93,12 +96,12 @@ namespace wConfigTool.Tests
                 Find<TextBox>(form, "1010").Text = "wifi";
                 Find<ComboBox>(form, "2100").SelectedIndex = 0;
                 Find<TextBox>(form, "2010").Text = "10.0.0.10";
-                Find<TextBox>(form, "2010Finally").Text = "10.0.0.12";
+                Find<TextBox>(form, "2010Finally").Text = "10.0.0.11";
                 Click(form, "Next");
                 ushort type;
                 Assert.Null(Receive(device, out type));
 
-                Find<TextBox>(form, "2010Finally").Text = "10.0.0.13";
+                Find<TextBox>(form, "2010Finally").Text = "10.0.0.12";
                 Click(form, "Next");
                 var ips = new Hashtable();
                 for (int i = 0; i < 3; i++)
@@ -111,6 +114,39 @@ namespace wConfigTool.Tests
                 Assert.True(File.Exists(MyGlobalVar.DIRPATH + "SN3jsondata.txt"));
                 Call(form, "CloseThread");
                 form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void BatchSendsEachDeviceOnceWithTheSettingsOfTheClickAndMayBeLeftDuringThePause()
+        {
+            Devices("SN1:T100", "SN2:T100");
+            Template("T100", Tpl100);
+            using (UdpClient device = Device())
+            {
+                var form = new BatchConfig();
+                form.Show();
+                Find<TextBox>(form, "1010").Text = "wifi";
+                Find<ComboBox>(form, "2100").SelectedIndex = 0;
+                Find<TextBox>(form, "4000").Text = "7";
+                Find<TextBox>(form, "2010").Text = "10.0.0.10";
+                Find<TextBox>(form, "2010Finally").Text = "10.0.0.20";
+                Click(form, "Next");
+                Click(form, "Next");
+                Find<TextBox>(form, "1010").Text = "edited while sending";
+                ushort type;
+                for (int i = 0; i < 2; i++)
+                    Assert.Contains("{\"1010\":\"wifi\"}", Receive(device, out type));
+                Assert.Null(Receive(device, out type));
+                // back while the sender waits for late confirmations: its thread must not fail
+                Exception lost = null;
+                UnhandledExceptionEventHandler watch = (s, e) => lost = (Exception)e.ExceptionObject;
+                AppDomain.CurrentDomain.UnhandledException += watch;
+                Click(form, "ComeBack");
+                Pump(1500);
+                AppDomain.CurrentDomain.UnhandledException -= watch;
+                Assert.Null(lost);
+                Assert.Equal(4, MyGlobalVar.UserChoiceForm);
             }
         }
 
@@ -160,6 +196,18 @@ namespace wConfigTool.Tests
                 Click(form, "ReScan");
                 Assert.Equal(4, MyGlobalVar.UserChoiceForm);
                 Assert.Empty(Directory.GetFiles(MyGlobalVar.DIRNAME));
+
+                // no adapter holds this address: retry says so, closes and resends nothing
+                MyTool.WriteFile(MyGlobalVar.DIRPATH + "SN2jsondata.txt", Encoding.UTF8.GetBytes("{\"data\":[]}"));
+                MyGlobalVar.ConfigSuccessList.Remove("SN2");
+                MyGlobalVar.LocalIp = "127.0.0.9";
+                MyGlobalVar.LastUserChoiceForm = 3;
+                var offline = new DisplayResult();
+                offline.Show();
+                Assert.Equal(new[] { "您的网络开小差了，请检查网络情况" }, Dismissed(() => Click(offline, "TryAgain")));
+                Assert.True(offline.IsDisposed);
+                Assert.Equal(3, MyGlobalVar.UserChoiceForm);
+                Assert.Null(Receive(device, out type));
             }
         }
 
@@ -177,6 +225,38 @@ namespace wConfigTool.Tests
             Find<ComboBox>(form, "2100").SelectedIndex = 0;
             Call(form, "Pack_Json", null, 1u);
             Assert.True(MyGlobalVar.isPublicPlat);
+            Click(form, "ComeBack");
+        }
+
+        [Fact]
+        public void ACheckGroupUnderAnOptionIsHiddenUntilItsOptionIsChosen()
+        {
+            Devices("SN1:T100", "SN2:T100");
+            Template("T100", @"{""tpl"":[{""type"":""select"",""label"":""上报方式"",""index"":""2000"",""options"":[{""label"":""不上报"",""key"":""0""},
+{""label"":""定时上报"",""key"":""1"",""child"":[{""type"":""check_group"",""label"":""上报内容"",""index"":""2050"",""child"":[{""label"":""电压"",""index"":""2051""}]}]}]}]}");
+            foreach (Form form in new Form[] { new SingleConfig(), new BatchConfig() })
+            {
+                Assert.Empty(Dismissed(form.Show));
+                CheckBox member = Find<CheckBox>(form, "2051");
+                Assert.False(member.Enabled);
+                Find<ComboBox>(form, "2000").SelectedIndex = 1;
+                Assert.True(member.Enabled);
+                Click(form, "ComeBack");
+            }
+        }
+
+        [Fact]
+        public void ASavedUntickedCheckFormKeepsItsFieldsOut()
+        {
+            Devices("SN1:T100");
+            MyTool.WriteFile(MyGlobalVar.DIRPATH + "SN1b999.txt", Encoding.UTF8.GetBytes("{\"data\":[{\"3000\":false},{\"3010\":\"30\"}]}"));
+            var form = new SingleConfig();
+            form.Show();
+            Assert.False(Find<CheckBox>(form, "3000").Checked);
+            Assert.False(Find<TextBox>(form, "3010").Enabled);
+            Find<ComboBox>(form, "2000").SelectedIndex = 0;
+            Find<ComboBox>(form, "2100").SelectedIndex = 0;
+            Assert.DoesNotContain("3010", (string)Call(form, "Pack_Json"));
             Click(form, "ComeBack");
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -62,6 +64,29 @@ namespace wConfigTool.Tests
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Runs the action and closes each message box that it shows, as a user's OK would; gives
+        /// their texts.
+        /// </summary>
+        public static List<string> Dismissed(Action action)
+        {
+            var texts = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => "MessageBoxForm" == f.GetType().Name).ToList())
+                    {
+                        texts.Add(Field<string>(box, "msgbox_text"));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts;
         }
 
         /// <summary>

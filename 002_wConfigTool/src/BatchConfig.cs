@@ -49,6 +49,10 @@ namespace wConfigTool
         Hashtable NameToSelectInformation = new Hashtable();
         Hashtable CheckGroupToCheck = new Hashtable();
         Hashtable InputNameToValid = new Hashtable();
+        /// <summary>
+        /// Each device's settings in send order, packed by Next_Click before the send thread starts.
+        /// </summary>
+        List<string> PackedJson = new List<string>();
         private const string IpFinallyFlag = "Finally";
         private const string EmptyJson = "[]";
         string CurCheckFormName = "";
@@ -283,8 +287,10 @@ namespace wConfigTool
                                 // an empty slot in the child table.
                                 if (null == Father) continue;
                                 // Hiding also disables the control, so hidden children are skipped
-                                // by validation and packing.
-                                if (IsFirstLabel) Hide_Control(this.Controls.Find(Father, true)[0]);
+                                // by validation and packing. A check_group has no control of its own
+                                // name; its label and members are hidden by SelectIndexChangedChild.
+                                if (IsFirstLabel && "check_group" == (string)NameToType[Father]) SelectIndexChangedChild(Father, false);
+                                else if (IsFirstLabel) Hide_Control(this.Controls.Find(Father, true)[0]);
                                 SelectIndexChild[i, j] = Father;
                             }
                         }
@@ -526,10 +532,10 @@ namespace wConfigTool
                     CurLocationX = ControlX;
                     DistanceY += 15;
                 }
-                // When a member is skipped as a duplicate, its slot in Checks stays null, and
-                // SelectIndexChangedChild would fail on that null name.
                 Checks[Check_num++] = NewControlName;
             }
+            // Members skipped as duplicates leave no empty slot for SelectIndexChangedChild.
+            Array.Resize(ref Checks, Check_num);
             DistanceY += EveryAddY;
             CheckGroupToCheck.Add(ControlName, Checks);
         }
@@ -904,12 +910,11 @@ namespace wConfigTool
                             uint IpCount = (uint)MyGlobalVar.SelectSerialNumList.Count;
                             uint StartIp = MyTool.GetIpAddrUint(SenderTxt.Text);
                             uint FinallIp = MyTool.GetIpAddrUint(SenderTxtFinall.Text);
-                            // Requires the end address to be at least IpCount above the start;
-                            // with 3 devices and start .10 the end must be .13 or higher, even
-                            // though the last address actually used is .12. The check for FinallIp
-                            // < StartIp comes first so the unsigned subtraction cannot wrap
-                            // around.
-                            if (FinallIp < StartIp || IpCount > (FinallIp - StartIp))
+                            // The range from start to end, both included, must hold an address
+                            // for every device; with 3 devices and start .10 the end must be .12
+                            // or higher. The check for FinallIp < StartIp comes first so the
+                            // unsigned subtraction cannot wrap around.
+                            if (FinallIp < StartIp || IpCount > (FinallIp - StartIp + 1))
                             {
                                 MyError.SetError(SenderTxtFinall, "输入终止ip地址过小,导致ip地址不够分配");
                                 flag = false;
@@ -962,9 +967,8 @@ namespace wConfigTool
             //判断最小长度
             bool IsCQ2 = false;
             if (o.Property("minLen") != null) IsCQ2 = true;
-            // The minLen check runs after the vtype check and clears or overwrites its error
-            // message, so a box that fails vtype but passes minLen shows no error even though flag
-            // stays false.
+            // The minLen check runs after the vtype check and overwrites its error message; a box
+            // that fails vtype but passes minLen keeps the vtype error.
             if (IsCQ2 && "" != ValidJson["minLen"].ToString())
             {
                 int MinLen = int.Parse(ValidJson["minLen"].ToString());
@@ -982,7 +986,7 @@ namespace wConfigTool
                     MyError.SetError(SenderTxt, "输入的长度应该不小于" + MinLen);
                     flag = false;
                 }
-                else MyError.SetError(SenderTxt, "");
+                else if (flag) MyError.SetError(SenderTxt, "");
             }
             return flag;
         }
@@ -993,6 +997,11 @@ namespace wConfigTool
             // failing controls.
             if (Test_UserInput())
             {
+                // One send at a time: a second click would configure every device twice.
+                Next.Enabled = false;
+                // The form stays editable while sending, so every device's settings are packed
+                // here at once, on the UI thread; the send thread only reads PackedJson.
+                for (uint i = 0; i < configTotalNum; i++) PackedJson.Add(Pack_Json(i));
                 //这里就是创建批量配置发送数据包的线程
                 OpenSendThread();
                 Loading.Show();
@@ -1318,7 +1327,7 @@ namespace wConfigTool
             UInt32 DeviceCou = 0;
             foreach (DictionaryEntry item in MyGlobalVar.SelectSerialNumList)
             {
-                string OriginalString = Pack_Json(DeviceCou++);
+                string OriginalString = PackedJson[(int)DeviceCou++];
                 string SerialNumber = (String)item.Key;
                 // The payload handed to Get_SendConfigData is UTF-8, while the copy written to the
                 // per-device file uses the system default code page; the two byte arrays differ
@@ -1338,8 +1347,15 @@ namespace wConfigTool
             System.Threading.Thread.Sleep(2000);
 
             // Runs on the send thread, so closing the form has to be marshalled back to the UI
-            // thread with BeginInvoke.
-            this.BeginInvoke(new Action<string>(CloseTheForm), "");
+            // thread with BeginInvoke. A form already closed by its back button during the pause
+            // has no handle left, and nothing is left to close.
+            try
+            {
+                this.BeginInvoke(new Action<string>(CloseTheForm), "");
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void CloseTheForm(System.Object o)

@@ -92,7 +92,8 @@ namespace wConfigTool
         
         private void TryAgain_Click(object sender, EventArgs e)
         {
-            TestInternetError();  //测试网络是否可用
+            // The form is already closed when the network is unavailable; nothing is resent then.
+            if (!TestInternetError()) return;  //测试网络是否可用
 
             OpenSendThread();  //开启线程发包重试
             LoadingText.Text = "正在保存配置(" + configedNum + "/" + configTotalNum + ") ...";
@@ -104,7 +105,7 @@ namespace wConfigTool
             MyTool.WriteLogInfo("info", LOGFILENAME, "TryAgain_Click()", "用户选择重试");
         }
 
-        private void TestInternetError()
+        private bool TestInternetError()
         {
             if (!MyTool.WireLessEnable())
             {
@@ -115,8 +116,10 @@ namespace wConfigTool
                 System.Windows.Forms.MessageBox.Show("您的网络开小差了，请检查网络情况");
                 MyTool.WriteLogInfo("info", LOGFILENAME, "TestInternetError()", "测试结果网络不可用");
                 this.Close();
+                return false;
             }
             MyTool.WriteLogInfo("info", LOGFILENAME, "TestInternetError()", "测试成功网络可用");
+            return true;
         }
 
         private void ShowDetails_Click(object sender, EventArgs e)
@@ -218,8 +221,15 @@ namespace wConfigTool
             // summary is rebuilt.
             System.Threading.Thread.Sleep(2000);
 
-            // Hiding the spinner and recounting must happen on the UI thread.
-            this.BeginInvoke((Action<string>)(HideLoading), "");  //发包结束以后，等待两秒钟，关闭旋转控件重新显示结果
+            // Hiding the spinner and recounting must happen on the UI thread. A form already left
+            // through 重新扫描 or 完成 during the pause has no handle, and nothing is left to show.
+            try
+            {
+                this.BeginInvoke((Action<string>)(HideLoading), "");  //发包结束以后，等待两秒钟，关闭旋转控件重新显示结果
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void HideLoading(object o)

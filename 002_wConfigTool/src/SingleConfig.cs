@@ -370,6 +370,10 @@ namespace wConfigTool
                             // down, and returning null for skipped children has no effect here.
                             Father = Creat_Control((JObject)childArray[i], ControlName);
                         }
+                        // A saved unticked state was set while the group was still empty, so no
+                        // change event reached the children; they are disabled now that they exist.
+                        CheckBox FormCheck = (CheckBox)this.Controls.Find(ControlName, true)[0];
+                        if (!FormCheck.Checked) CurCheck_CheckedChanged(FormCheck, EventArgs.Empty);
                         // check_form and form advance DistanceY after their children as a gap
                         // before the next block. This value is also what Get_DistanceY subtracts
                         // from.
@@ -441,7 +445,11 @@ namespace wConfigTool
                                         continue;
                                     }
                                     //设置初始状态
-                                    if (FlagChildControlInit)
+                                    // A check_group has no control of its own name; its label and
+                                    // members are hidden by SelectIndexChangedChild.
+                                    if (FlagChildControlInit && "check_group" == (string)NameToType[childName])
+                                        SelectIndexChangedChild(childName, false);
+                                    else if (FlagChildControlInit)
                                         Hide_Control(this.Controls.Find(childName, true)[0]);
                                     SelectIndexToChildControlList[i, chindex] = childName;
                                 }
@@ -662,8 +670,6 @@ namespace wConfigTool
         {
             Creat_Label(ControlLabel, ControlName); //创建一个Label来描述该group//参数中的是位置不要改变和check显示逻辑相关
             int count = CheckGroupChild.Count;
-            // Slots for duplicate items that were skipped stay null, so lookups in
-            // SelectIndexChangedChild would pass null to Find.
             string[] str = new string[count];
             int k = 0;//控制str的下标
             int x = ControlX;//x用于记录控件的横坐标
@@ -710,6 +716,8 @@ namespace wConfigTool
                     newCurCheck.Checked = Convert.ToBoolean(NameToValue[ItemIndex]);
                 str[k++] = ItemIndex; //每创建一个check添加到CheckGroup的Child数组中
             }
+            // Duplicate items that were skipped leave no empty slot for SelectIndexChangedChild.
+            Array.Resize(ref str, k);
             DistanceY += EveryAddY;
             CheckGroupToCheck.Add(ControlName, str);
         }
@@ -1119,13 +1127,14 @@ namespace wConfigTool
                 int allowMinLen = int.Parse(json["minLen"].ToString());
                 int TextLen = Encoding.UTF8.GetByteCount(textbox.Text);
                 // This check runs after the vtype check and overwrites its error message. A field
-                // that fails both keeps flag false but shows only the length message.
+                // that fails both keeps flag false but shows only the length message; one that fails
+                // only the vtype check keeps the vtype message.
                 if (TextLen < allowMinLen)
                 {
                     MyError.SetError(textbox, "输入的长度应该不小于" + allowMinLen);
                     flag = false;
                 }
-                else
+                else if (flag)
                     MyError.SetError(textbox, "");
             }
             return flag;
@@ -1183,6 +1192,8 @@ namespace wConfigTool
         {
             if (Test_UserInput()) 
             {
+                // One send at a time: a second click would configure the device twice.
+                Next.Enabled = false;
                 this.Cursor = Cursors.WaitCursor;
                 string PackStr = Pack_Json(); //将数据打包为string形式
 
