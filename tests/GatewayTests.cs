@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using gatway_config_tool;
 using Newtonsoft.Json;
@@ -79,6 +81,22 @@ namespace wConfigTool.Tests
                 Field<ListView>(result, "ShowConfigRes").Items.Cast<ListViewItem>().Select(i => i.Text.Trim() + " " + i.SubItems[1].Text.Trim()).OrderBy(r => r));
             result.Close();
             list.Dispose();
+        }
+
+        [Fact]
+        public void TheCardIsClosedWhileItsCaptureThreadReads()
+        {
+            Net_Card_Class.Net_Card_Class_Init();
+            Net_Card_Class.Init_Net_All_Net_Card();
+            var form = new DevListForm();
+            form.Show();
+            // opens lo and starts reading it
+            Field<ComboBox>(form, "Con_NetCard").SelectedItem = "lo";
+            Thread.Sleep(3000);
+            Task close = Task.Run(() => Net_Card_Class.Close_Net_Card_Dev("lo"));
+            Assert.True(close.Wait(5000));
+            Global_Class.sel_net_card_name = null;
+            form.Close();
         }
 
         [Fact]

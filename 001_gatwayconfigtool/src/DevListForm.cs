@@ -90,9 +90,8 @@ namespace gatway_config_tool
         }
 
         /// <summary>
-        /// Each line of Status_Show.txt is "code=text". A line without '=' makes temp[1] throw, and
-        /// the catch then stops loading the rest of the file. Only the first entry for a duplicate
-        /// code is kept.
+        /// Each line of Status_Show.txt is "code=text"; a line without '=', a blank one included, is
+        /// skipped. Only the first entry for a duplicate code is kept.
         /// </summary>
         private void InitStatusList()
         {
@@ -109,6 +108,7 @@ namespace gatway_config_tool
                     // 第二个的值是要显示的值
                     string show_info = paragraph[i];
                     string[] temp = show_info.Split('=');
+                    if (temp.Length < 2) continue;
                     if (!status_show_list.Contains(temp[0]))
                     {
                         status_show_list.Add(temp[0], temp[1]);
@@ -189,20 +189,29 @@ namespace gatway_config_tool
         // 重置功能
         private void Reset_Function()
         {    
-            // Command 16 is sent to every MAC in sel_dev_mac. Unlike Restart_Function, this loop
-            // does not take sel_dev_list_lock.
+            // Command 16 is sent to every MAC in sel_dev_mac. Like Restart_Function, this loop
+            // takes sel_dev_list_lock, so Set_Config_Status on the capture thread cannot change
+            // sel_dev_mac while it is enumerated.
             DialogResult dr = MessageBox.Show("是否重置所选择的设备", "提示", MessageBoxButtons.YesNo);
             if (dr == DialogResult.Yes)
             {
-                // 重置动作需要给所选择的设备发送命令
-                foreach ( DictionaryEntry kv in Global_Class.sel_dev_mac)
+                Monitor.Enter(Global_Class.sel_dev_list_lock);
+                try
                 {
-                    string key = (string)kv.Key;
-                    Device_Info di = (Device_Info )Global_Class.mac_to_dev_info[key];
-                    // The frame goes from the selected card's MAC to the device's MAC and carries
-                    // the config password.
-                    byte [] packet = Packet_Class.Get_Packet(di.mac_bytes, Net_Card_Class.Get_Net_Card_Mac(Global_Class.sel_net_card_name), Encoding.UTF8.GetBytes(Global_Class.gatway_config_password), Global_Class.gatway_config_password, 16);
-                    Net_Card_Class.Send(Global_Class.sel_net_card_name, packet);
+                    // 重置动作需要给所选择的设备发送命令
+                    foreach ( DictionaryEntry kv in Global_Class.sel_dev_mac)
+                    {
+                        string key = (string)kv.Key;
+                        Device_Info di = (Device_Info )Global_Class.mac_to_dev_info[key];
+                        // The frame goes from the selected card's MAC to the device's MAC and carries
+                        // the config password.
+                        byte [] packet = Packet_Class.Get_Packet(di.mac_bytes, Net_Card_Class.Get_Net_Card_Mac(Global_Class.sel_net_card_name), Encoding.UTF8.GetBytes(Global_Class.gatway_config_password), Global_Class.gatway_config_password, 16);
+                        Net_Card_Class.Send(Global_Class.sel_net_card_name, packet);
+                    }
+                }
+                finally
+                {
+                    Monitor.Exit(Global_Class.sel_dev_list_lock);
                 }
             }
         }
@@ -217,18 +226,25 @@ namespace gatway_config_tool
             if (dr == DialogResult.Yes)
             {
                 // The lock is held so that Set_Config_Status on the capture thread cannot change
-                // sel_dev_mac while this loop enumerates it.
+                // sel_dev_mac while this loop enumerates it, and released in finally, so that an
+                // exception in the loop cannot leave that thread waiting for it.
                 Monitor.Enter(Global_Class.sel_dev_list_lock);
-                // 重启动作需要给所选择的设备发送命令
-                foreach (DictionaryEntry kv in Global_Class.sel_dev_mac)
+                try
                 {
-                    string key = (string)kv.Key;
-                    Device_Info di = (Device_Info)Global_Class.mac_to_dev_info[key];
-                    // Command 9 is the restart request.
-                    byte[] packet = Packet_Class.Get_Packet(di.mac_bytes, Net_Card_Class.Get_Net_Card_Mac(Global_Class.sel_net_card_name), Encoding.UTF8.GetBytes(Global_Class.gatway_config_password), Global_Class.gatway_config_password, 9);
-                    Net_Card_Class.Send(Global_Class.sel_net_card_name, packet);
+                    // 重启动作需要给所选择的设备发送命令
+                    foreach (DictionaryEntry kv in Global_Class.sel_dev_mac)
+                    {
+                        string key = (string)kv.Key;
+                        Device_Info di = (Device_Info)Global_Class.mac_to_dev_info[key];
+                        // Command 9 is the restart request.
+                        byte[] packet = Packet_Class.Get_Packet(di.mac_bytes, Net_Card_Class.Get_Net_Card_Mac(Global_Class.sel_net_card_name), Encoding.UTF8.GetBytes(Global_Class.gatway_config_password), Global_Class.gatway_config_password, 9);
+                        Net_Card_Class.Send(Global_Class.sel_net_card_name, packet);
+                    }
                 }
-                Monitor.Exit(Global_Class.sel_dev_list_lock);
+                finally
+                {
+                    Monitor.Exit(Global_Class.sel_dev_list_lock);
+                }
             }
         }
         #endregion
@@ -505,6 +521,9 @@ namespace gatway_config_tool
                     {
                         packet = GetPacketStatus.PacketRead == device.GetNextPacket(out capture) ? capture.GetPacket() : null;
                     }
+                    // Off the lock for a moment: a thread that releases a lock and takes it again
+                    // at once keeps Close_Net_Card_Dev waiting for ever, and the screen hangs.
+                    Thread.Sleep(1);
                 }
                 catch (Exception)
                 {

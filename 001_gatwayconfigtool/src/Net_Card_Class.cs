@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Reflection;
 using SharpPcap;
 using SharpPcap.LibPcap;
 
@@ -123,6 +124,14 @@ namespace gatway_config_tool
         {
             // A name that is not registered gives null here, and calling Close on it throws.
             LibPcapLiveDevice tp = (LibPcapLiveDevice)net_card_dic[net_card_name];
+            // libpcap on Linux does not end a read on a quiet card at its timeout, so the capture
+            // thread may wait in it, holding the lock, for ever: pcap_breakloop (which SharpPcap
+            // keeps internal) wakes it, its read then fails and the thread ends.
+            if (tp.Opened)
+            {
+                typeof(PcapDevice).Assembly.GetType("SharpPcap.LibPcap.LibPcapSafeNativeMethods")
+                    .GetMethod("pcap_breakloop", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { tp.Handle });
+            }
             // 等待收包线程读完当前的包再关闭
             lock (tp)
             {
