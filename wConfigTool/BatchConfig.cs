@@ -1432,7 +1432,7 @@ namespace wConfigTool
                 return;
             var temp = new byte[2];
             Buffer.BlockCopy(Data, 0, temp, 0, 2);
-            Byte[] temp2 = MyTool.ReserveBytes(temp);
+            Byte[] temp2 = MyTool.ReverseBytes(temp);
             ushort PayloadLength_2 = (ushort)BitConverter.ToInt16(temp2, 0);
             // Only datagrams whose first two bytes, read big-endian, equal 0xB999 are handled;
             // everything else is ignored apart from the log line.
@@ -1442,7 +1442,7 @@ namespace wConfigTool
                 Buffer.BlockCopy(Data, 0, MyHeader, 0, 16);
                 Byte[] PayloadLength = new byte[2];
                 Buffer.BlockCopy(MyHeader, 6, PayloadLength, 0, 2);
-                Byte[] PayloadLength2 = MyTool.ReserveBytes(PayloadLength);
+                Byte[] PayloadLength2 = MyTool.ReverseBytes(PayloadLength);
                 ushort MyPayloadLength = (ushort)BitConverter.ToInt16(PayloadLength2, 0);
                 // Rejects a payload length in header bytes 6-7 that runs past the received
                 // datagram, so the BlockCopy below stays in bounds.
@@ -1453,7 +1453,7 @@ namespace wConfigTool
                 Byte[] MyUndercoat_VirtualHead = MyTool.AESDecrypt(MyPayload, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
                 Byte[] MyDataLength = new byte[2];
                 Buffer.BlockCopy(MyHeader, 4, MyDataLength, 0, 2);
-                Byte[] MyDataLength2 = MyTool.ReserveBytes(MyDataLength);
+                Byte[] MyDataLength2 = MyTool.ReverseBytes(MyDataLength);
                 // Header bytes 4-5 give the plaintext length; the decrypted buffer can be longer
                 // because of padding, so it is trimmed to this length after the bounds check.
                 ushort MyRealDataLength = (ushort)BitConverter.ToInt16(MyDataLength2, 0);
@@ -1465,7 +1465,7 @@ namespace wConfigTool
                 {
                     Byte[] Type = new byte[2];
                     Buffer.BlockCopy(Data, 2, Type, 0, 2);
-                    Byte[] Type2 = MyTool.ReserveBytes(Type);
+                    Byte[] Type2 = MyTool.ReverseBytes(Type);
                     ushort MyType = (ushort)BitConverter.ToInt16(Type2, 0);
                     // Only type 6 (header bytes 2-3) is handled; it carries the serial number of a
                     // device reporting success.

@@ -329,7 +329,7 @@ namespace wConfigTool
             // before BitConverter reads it.
             System.Buffer.BlockCopy(Data, 0, t_byte, 0, 2);
             //大小端处理
-            t_byte = MyTool.ReserveBytes(t_byte);
+            t_byte = MyTool.ReverseBytes(t_byte);
             //判断协议头
             int i_protocol_head = BitConverter.ToUInt16(t_byte, 0);
             // Only the device head 0xB999, the one SingleConfig and BatchConfig accept too, is
@@ -344,7 +344,7 @@ namespace wConfigTool
                 byte[] datalength_byte = new byte[2];
                 System.Buffer.BlockCopy(header_package, 6, datalength_byte, 0, 2);
                 //大小端处理
-                datalength_byte = MyTool.ReserveBytes(datalength_byte);
+                datalength_byte = MyTool.ReverseBytes(datalength_byte);
                 int datalength = BitConverter.ToUInt16(datalength_byte, 0);
                 // Check the declared body length against what actually arrived, so the copy below
                 // never reads past the end of the datagram.
@@ -363,7 +363,7 @@ namespace wConfigTool
                 byte[] crcdata_byte = new byte[2];
                 System.Buffer.BlockCopy(header_package, 4, crcdata_byte, 0, 2);
                 //大小端处理
-                crcdata_byte = MyTool.ReserveBytes(crcdata_byte);
+                crcdata_byte = MyTool.ReverseBytes(crcdata_byte);
                 int crcdatalength = BitConverter.ToUInt16(crcdata_byte, 0);  //crc校验数据长度
                 // A null result from decryption, or a CRC length longer than the decrypted data,
                 // drops the packet instead of letting the copy throw.
@@ -382,7 +382,7 @@ namespace wConfigTool
                     byte[] protocol_num = new byte[2];
                     System.Buffer.BlockCopy(Data, 2, protocol_num, 0, 2);
                     //大小端处理
-                    protocol_num = MyTool.ReserveBytes(protocol_num);
+                    protocol_num = MyTool.ReverseBytes(protocol_num);
                     int i_protocol_num = BitConverter.ToUInt16(protocol_num, 0);
                     switch (i_protocol_num)
                     {

@@ -139,7 +139,7 @@ namespace wConfigTool
         /// <summary>
         /// 字节倒序 用于大小端转换
         /// </summary>
-        public static byte[] ReserveBytes(byte[] data)
+        public static byte[] ReverseBytes(byte[] data)
         {
             byte[] res = (byte[])data.Clone();
             Array.Reverse(res);
@@ -194,7 +194,7 @@ namespace wConfigTool
         /// </summary>
         public static bool MyCheckCrc(byte[] header, byte[] data)
         {
-            uint crc = BitConverter.ToUInt32(ReserveBytes(header.Skip(8).Take(4).ToArray()), 0);
+            uint crc = BitConverter.ToUInt32(ReverseBytes(header.Skip(8).Take(4).ToArray()), 0);
             return crc == GetCrc(header, data);
         }
         /// <summary>
@@ -206,11 +206,11 @@ namespace wConfigTool
             Buffer.BlockCopy(data, 0, plain, 0, data.Length);
             byte[] body = AESEncrypt(plain, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
             byte[] header = new byte[HEADER_LEN];
-            Buffer.BlockCopy(ReserveBytes(BitConverter.GetBytes(PACKET_HEAD)), 0, header, 0, 2);
-            Buffer.BlockCopy(ReserveBytes(BitConverter.GetBytes(type)), 0, header, 2, 2);
-            Buffer.BlockCopy(ReserveBytes(BitConverter.GetBytes((ushort)data.Length)), 0, header, 4, 2);
-            Buffer.BlockCopy(ReserveBytes(BitConverter.GetBytes((ushort)body.Length)), 0, header, 6, 2);
-            Buffer.BlockCopy(ReserveBytes(BitConverter.GetBytes(GetCrc(header, data))), 0, header, 8, 4);
+            Buffer.BlockCopy(ReverseBytes(BitConverter.GetBytes(PACKET_HEAD)), 0, header, 0, 2);
+            Buffer.BlockCopy(ReverseBytes(BitConverter.GetBytes(type)), 0, header, 2, 2);
+            Buffer.BlockCopy(ReverseBytes(BitConverter.GetBytes((ushort)data.Length)), 0, header, 4, 2);
+            Buffer.BlockCopy(ReverseBytes(BitConverter.GetBytes((ushort)body.Length)), 0, header, 6, 2);
+            Buffer.BlockCopy(ReverseBytes(BitConverter.GetBytes(GetCrc(header, data))), 0, header, 8, 4);
             return header.Concat(body).ToArray();
         }
         /// <summary>
@@ -220,7 +220,7 @@ namespace wConfigTool
         {
             type = 0;
             if (null == packet || packet.Length < HEADER_LEN) return null;
-            Func<int, ushort> field = pos => BitConverter.ToUInt16(ReserveBytes(new[] { packet[pos], packet[pos + 1] }), 0);
+            Func<int, ushort> field = pos => BitConverter.ToUInt16(ReverseBytes(new[] { packet[pos], packet[pos + 1] }), 0);
             int plainLen = field(4), bodyLen = field(6);
             if (PACKET_HEAD != field(0) || bodyLen > packet.Length - HEADER_LEN) return null;
             byte[] header = packet.Take(HEADER_LEN).ToArray();

@@ -1442,10 +1442,10 @@ namespace wConfigTool
             }
             byte[] Hkey = new byte[2];//识别类型的关键字位
             Buffer.BlockCopy(Data, 0, Hkey, 0, 2);
-            Hkey = MyTool.ReserveBytes(Hkey);
+            Hkey = MyTool.ReverseBytes(Hkey);
             ushort Htip = BitConverter.ToUInt16(Hkey, 0);
 
-            // Only packets whose first two bytes, read as a 16-bit value after ReserveBytes swaps
+            // Only packets whose first two bytes, read as a 16-bit value after ReverseBytes swaps
             // them, equal 0xb999 are parsed further; all other traffic is dropped here and only
             // the trailing log line runs.
             if (Htip == 0xb999) //设备上报数据
@@ -1464,7 +1464,7 @@ namespace wConfigTool
                 // Header bytes 6-7, byte-swapped, give the length of the encrypted body that
                 // follows the 16-byte header.
                 Buffer.BlockCopy(MessageHeader, 6, CMA, 0, 2);
-                CMA = MyTool.ReserveBytes(CMA);
+                CMA = MyTool.ReverseBytes(CMA);
                 ushort cma = BitConverter.ToUInt16(CMA, 0);
 
                 // A body length larger than what arrived would make the copy below throw. For
@@ -1490,7 +1490,7 @@ namespace wConfigTool
                 // decrypted block. The decrypted block can be longer than this, so only the first
                 // cmc bytes are kept.
                 Buffer.BlockCopy(MessageHeader, 4, CMC, 0, 2);
-                CMC = MyTool.ReserveBytes(CMC);
+                CMC = MyTool.ReverseBytes(CMC);
                 ushort cmc = BitConverter.ToUInt16(CMC, 0);
 
                 // A claimed payload length longer than the decrypted block would overrun the copy,
@@ -1510,7 +1510,7 @@ namespace wConfigTool
                     // The message sequence is read from bytes 2-3 of the raw packet, also
                     // byte-swapped; only sequence 0x6 (the device's login report) is handled.
                     Buffer.BlockCopy(Data, 2, CSQ, 0, 2);
-                    CSQ = MyTool.ReserveBytes(CSQ);
+                    CSQ = MyTool.ReverseBytes(CSQ);
                     ushort csq = BitConverter.ToUInt16(CSQ, 0);
                     if (0x6 == csq)
                         DealData_6(Real_StrMessage);//上报登陆报文
