@@ -37,7 +37,7 @@ namespace wConfigTool.Tests
                 MyGlobalVar.SerialNumToInfo[f[0]] = new DevInfo { SerialNum = f[0], DevType = f[1], SoftVersion = "V1" };
                 MyGlobalVar.SelectSerialNumList[f[0]] = 1;
             }
-            MyGlobalVar.SignalSerialNum = serialModel[0].Split(':')[0];
+            MyGlobalVar.SingleSerialNum = serialModel[0].Split(':')[0];
         }
 
         static void Template(string model, string json)

@@ -77,7 +77,7 @@ namespace wConfigTool.Tests
             row.Checked = true;
             Click(form, "Next");
             Assert.Equal(6, MyGlobalVar.UserChoiceForm);
-            Assert.Equal("SN001", MyGlobalVar.SignalSerialNum);
+            Assert.Equal("SN001", MyGlobalVar.SingleSerialNum);
             Assert.Equal(new object[] { "SN001" }, MyGlobalVar.SelectSerialNumList.Keys.Cast<object>());
             Assert.Empty(MyGlobalVar.ConfigSuccessList);
         }

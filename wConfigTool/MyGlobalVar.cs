@@ -21,7 +21,7 @@ namespace wConfigTool
         // 扫描到的设备 序列号对应DevInfo
         public static Hashtable SerialNumToInfo = new Hashtable();
         // 单独配置的设备序列号
-        public static string SignalSerialNum = "";
+        public static string SingleSerialNum = "";
         // 缓存文件夹 存放设备模板和配置数据 程序退出时清空
         public static string DIRNAME = "DevJsonData";
         public static string DIRPATH = DIRNAME + Path.DirectorySeparatorChar;

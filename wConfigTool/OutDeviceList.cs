@@ -82,7 +82,7 @@ namespace wConfigTool
             }
             else
             {
-                MyGlobalVar.SignalSerialNum = DevListView.CheckedItems[0].Text;
+                MyGlobalVar.SingleSerialNum = DevListView.CheckedItems[0].Text;
                 MyGlobalVar.UserChoiceForm = 6;
             }
             MyTool.WriteLogInfo("info", LOGFILENAME, "Next_Click()", "选择设备" + MyGlobalVar.SelectSerialNumList.Count + "个");

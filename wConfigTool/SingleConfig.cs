@@ -235,7 +235,7 @@ namespace wConfigTool
             LoadingText.Text = "正在保存配置(" + this.configedNum + "/" + this.configTotalNum + ") ...";
 
             bool CurrentDevHasConfig = false;
-            if (!MyGlobalVar.SerialNumToInfo.Contains(MyGlobalVar.SignalSerialNum))
+            if (!MyGlobalVar.SerialNumToInfo.Contains(MyGlobalVar.SingleSerialNum))
             {
                 MessageBox.Show("没有找到该设备的配置信息请重试");
                 // Close inside Load disposes the form; the shared Form caller is expected to read
@@ -244,11 +244,11 @@ namespace wConfigTool
             }
             else
             {
-                this.CurDevInfo = (DevInfo)MyGlobalVar.SerialNumToInfo[MyGlobalVar.SignalSerialNum];
+                this.CurDevInfo = (DevInfo)MyGlobalVar.SerialNumToInfo[MyGlobalVar.SingleSerialNum];
                 // The template is looked up by device type and software version. A missing or
                 // empty file falls back to the bundled JsonBackups.txt.
                 string DevfileName = MyGlobalVar.DIRPATH + CurDevInfo.DevType + CurDevInfo.SoftVersion + "b999.txt";
-                string CurDevFileName = MyGlobalVar.DIRPATH + MyGlobalVar.SignalSerialNum + "b999.txt";
+                string CurDevFileName = MyGlobalVar.DIRPATH + MyGlobalVar.SingleSerialNum + "b999.txt";
                 string JsonStr = MyTool.ReadFile(DevfileName);
                 if ("" == JsonStr)
                 {
@@ -1199,16 +1199,16 @@ namespace wConfigTool
 
                 //方便自己测试用 测试文件生成内容为jsondata才转换
                 byte[] TestJsondata = Encoding.UTF8.GetBytes(PackStr);
-                string TestJsonFileName = MyGlobalVar.DIRPATH + MyGlobalVar.SignalSerialNum + "jsondata.txt"; //生成方便对比问题的JSON文件
+                string TestJsonFileName = MyGlobalVar.DIRPATH + MyGlobalVar.SingleSerialNum + "jsondata.txt"; //生成方便对比问题的JSON文件
                 // The debug copy is encoded with the system default code page, while the data
                 // actually sent (TestJsondata) is UTF-8. Non-ASCII text can therefore differ
                 // between the file and the packet.
                 byte[] JsonByteData = Encoding.Default.GetBytes(PackStr);
                 MyTool.WriteFile(TestJsonFileName, JsonByteData);
 
-                // The UTF-8 JSON bytes are wrapped for the device identified by SignalSerialNum
+                // The UTF-8 JSON bytes are wrapped for the device identified by SingleSerialNum
                 // and sent once.
-                byte[] Data = MyTool.Get_SendConfigData(MyGlobalVar.SignalSerialNum, TestJsondata);//将JSON转换为字节流形式用于发送
+                byte[] Data = MyTool.Get_SendConfigData(MyGlobalVar.SingleSerialNum, TestJsondata);//将JSON转换为字节流形式用于发送
                 MyTool.SendData(Data);//发送信息
                 // The form closes after a fixed 3 seconds whether or not the device has confirmed.
                 // Confirmations only update the progress text in the meantime.
