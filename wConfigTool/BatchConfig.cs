@@ -18,7 +18,7 @@ namespace wConfigTool
     public partial class BatchConfig : Form
     {
         /// <summary>
-        /// One socket serves the whole life of the form; it is bound once in OpenPcapPacket and
+        /// One socket serves the whole life of the form; it is bound once in RecvPacket and
         /// closed by CloseThread or by an error in the receive loop.
         /// </summary>
         Socket RecvSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
@@ -1369,7 +1369,7 @@ namespace wConfigTool
         {
             try
             {
-                Thread MyThread = new Thread(new ThreadStart(this.OpenPcapPacket));
+                Thread MyThread = new Thread(new ThreadStart(this.RecvPacket));
                 MyThread.IsBackground = true;
                 MyThread.Start();
                 MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启成功");
@@ -1383,7 +1383,7 @@ namespace wConfigTool
             }
         }
 
-        private void OpenPcapPacket()
+        private void RecvPacket()
         {
             try
             {
@@ -1411,7 +1411,7 @@ namespace wConfigTool
                     catch (Exception)
                     {
                         RecvSocket.Close();
-                        MyTool.WriteLogInfo("warn", LOGFILENAME, "OpenPcapPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
+                        MyTool.WriteLogInfo("warn", LOGFILENAME, "RecvPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
                         break;
                     }
                 }
@@ -1421,7 +1421,7 @@ namespace wConfigTool
                 // Fails here if the bind or the multicast join throws, for example if the port is
                 // already in use or LocalIp cannot be parsed; when that happens nothing is
                 // received.
-                MyTool.WriteLogInfo("error", LOGFILENAME, "OpenPcapPacket()", "网络有问题已经在结果界面的重试上做了处理");
+                MyTool.WriteLogInfo("error", LOGFILENAME, "RecvPacket()", "网络有问题已经在结果界面的重试上做了处理");
             }
         }
 

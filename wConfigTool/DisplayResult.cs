@@ -243,7 +243,7 @@ namespace wConfigTool
         {
             try
             {
-                Thread MyThreadAccess = new Thread(new ThreadStart(OpenPcapPacket));
+                Thread MyThreadAccess = new Thread(new ThreadStart(RecvPacket));
                 MyThreadAccess.IsBackground = true;
                 MyThreadAccess.Start();
                 MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启成功");
@@ -260,7 +260,7 @@ namespace wConfigTool
         /// <summary>
         /// 组播的方式接收配置之后的答复报文
         /// </summary>
-        private void OpenPcapPacket()
+        private void RecvPacket()
         {
             try
             {
@@ -289,7 +289,7 @@ namespace wConfigTool
                     catch (Exception)
                     {
                         RecvSocket.Close();
-                        MyTool.WriteLogInfo("warn", LOGFILENAME, "OpenPcapPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
+                        MyTool.WriteLogInfo("warn", LOGFILENAME, "RecvPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
                         break;
                     }
 
@@ -304,13 +304,13 @@ namespace wConfigTool
                     }
                     catch (Exception)
                     {
-                        MyTool.WriteLogInfo("warn", LOGFILENAME, "OpenPcapPacket()", "接收的数据格式有误，已丢弃");
+                        MyTool.WriteLogInfo("warn", LOGFILENAME, "RecvPacket()", "接收的数据格式有误，已丢弃");
                     }
                 }
             }
             catch (Exception)
             {
-                MyTool.WriteLogInfo("error", LOGFILENAME, "OpenPcapPacket()", "网络有问题已经在结果界面的重试上做了处理");
+                MyTool.WriteLogInfo("error", LOGFILENAME, "RecvPacket()", "网络有问题已经在结果界面的重试上做了处理");
             }
         }
 

@@ -94,12 +94,12 @@ namespace wConfigTool
 
         private void MyOpenThread()
         {
-            Thread thread = new Thread(new ThreadStart(OpenPcapPacket));
+            Thread thread = new Thread(new ThreadStart(RecvPacket));
             thread.IsBackground = true;
             thread.Start();
         }
 
-        private void OpenPcapPacket()
+        private void RecvPacket()
         {
             try
             {
@@ -128,7 +128,7 @@ namespace wConfigTool
             }
             catch (Exception err)
             {
-                MyTool.WriteLogInfo("error", LOGFILENAME, "OpenPcapPacket()", "收包失败" + err.Message);
+                MyTool.WriteLogInfo("error", LOGFILENAME, "RecvPacket()", "收包失败" + err.Message);
             }
         }
 

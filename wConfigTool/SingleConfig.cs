@@ -1377,7 +1377,7 @@ namespace wConfigTool
             {
                 // This is a background thread, so it does not keep the process alive if the form
                 // goes away without CloseThread being called.
-                Thread thread = new Thread(new ThreadStart(OpenPcapPacket));
+                Thread thread = new Thread(new ThreadStart(RecvPacket));
                 thread.IsBackground = true;
                 thread.Start();
                 MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启成功");
@@ -1393,7 +1393,7 @@ namespace wConfigTool
         /// <summary>
         /// 用于收包的函数
         /// </summary>
-        private void OpenPcapPacket()
+        private void RecvPacket()
         {
             try
             {
@@ -1420,14 +1420,14 @@ namespace wConfigTool
                     {
                         //监听结束之后 会抛出异常 所以退出循环监听
                         RecvSocket.Close();
-                        MyTool.WriteLogInfo("warn", LOGFILENAME, "OpenPcapPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
+                        MyTool.WriteLogInfo("warn", LOGFILENAME, "RecvPacket()", "收包线程关闭，一般情况下是由于离开本页面产生");
                         break;
                     }
                 }
             }
             catch (Exception)
             {
-                MyTool.WriteLogInfo("error", LOGFILENAME, "OpenPcapPacket()", "网络有问题已经在结果界面的重试上做了处理");
+                MyTool.WriteLogInfo("error", LOGFILENAME, "RecvPacket()", "网络有问题已经在结果界面的重试上做了处理");
             }
         }
         /// <summary>
