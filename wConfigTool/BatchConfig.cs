@@ -657,7 +657,7 @@ namespace wConfigTool
                             SelectIndexChangedChild(ControlList[i, j], false);
                         }
                 }
-                for (int i = 0; i < SelectListNumMax; i++)
+                for (int i = 0; i < ChildNumMax; i++)
                 {
                     if (null != ControlList[index, i] && ControlList[index, i].Length > 0)
                         SelectIndexChangedChild(ControlList[index, i], true);
@@ -684,7 +684,7 @@ namespace wConfigTool
                             SelectIndexChangedChild(ControlList[i, j], false);
                         }
                 }
-                for (int i = 0; i < SelectListNumMax; i++)
+                for (int i = 0; i < ChildNumMax; i++)
                 {
                     if (null != ControlList[index, i] && ControlList[index, i].Length > 0)
                         SelectIndexChangedChild(ControlList[index, i], true);

@@ -234,7 +234,6 @@ namespace wConfigTool
 
             LoadingText.Text = "正在保存配置(" + this.configedNum + "/" + this.configTotalNum + ") ...";
 
-            bool CurrentDevHasConfig = false;
             if (!MyGlobalVar.SerialNumToInfo.Contains(MyGlobalVar.SingleSerialNum))
             {
                 MessageBox.Show("没有找到该设备的配置信息请重试");
@@ -430,8 +429,7 @@ namespace wConfigTool
                             //初始子控件的状态
                             string optionJson = optionsArray[i].ToString();
                             bool isChildTemplateExist = false;
-                            JObject parent;
-                            parent = JObject.Parse(optionJson);
+                            JObject parent = JObject.Parse(optionJson);
                             if (null != parent.Property("child")) isChildTemplateExist = true;
                             if (isChildTemplateExist && optionsArray[i]["child"].ToString() != "")
                             {
@@ -859,8 +857,7 @@ namespace wConfigTool
             int SelectIndex = CurSelect.SelectedIndex;
             if (NameToSelectInformation.Contains(CurSelect.Name))
             {
-                SelectInformation selectInformationData = new SelectInformation();
-                selectInformationData = (SelectInformation)NameToSelectInformation[CurSelect.Name];
+                SelectInformation selectInformationData = (SelectInformation)NameToSelectInformation[CurSelect.Name];
                 string[,] all = selectInformationData.SelectIndexToChildList;
 
                 //屏蔽所有子控件
@@ -873,7 +870,7 @@ namespace wConfigTool
                         }
                 }
                 //显示指定容器内子控件
-                for (int i = 0; i < SelectListNumMax; i++)
+                for (int i = 0; i < ChildNumMax; i++)
                 {
                     // All children are hidden first and then only the chosen option's are shown,
                     // so a control shared between options ends up visible when the chosen option
@@ -897,8 +894,7 @@ namespace wConfigTool
             // before anything is chosen.
             if (SelectIndex >= 0 && NameToSelectInformation.Contains(CurSelect.Name))
             {
-                SelectInformation selectInformationData = new SelectInformation();
-                selectInformationData = (SelectInformation)NameToSelectInformation[CurSelect.Name];
+                SelectInformation selectInformationData = (SelectInformation)NameToSelectInformation[CurSelect.Name];
                 string[,] all = selectInformationData.SelectIndexToChildList;
 
                 //屏蔽所有子控件
@@ -911,7 +907,7 @@ namespace wConfigTool
                         }
                 }
                 //显示指定容器内子控件
-                for (int i = 0; i < SelectListNumMax; i++)
+                for (int i = 0; i < ChildNumMax; i++)
                 {
                     if ((all[SelectIndex, i] != null) && (all[SelectIndex, i].Length > 0)) //如果存在
                         SelectIndexChangedChild(all[SelectIndex, i], true);
@@ -954,8 +950,7 @@ namespace wConfigTool
                             MyError.SetError(con, ""); //要将这个屏蔽掉的输入可以的框框内的报错信息给清除掉
                             Hide_Control(con);
                         }
-                        SelectInformation selectInformationData = new SelectInformation();
-                        selectInformationData = (SelectInformation)NameToSelectInformation[ControlName];
+                        SelectInformation selectInformationData = (SelectInformation)NameToSelectInformation[ControlName];
                         string[,] all = selectInformationData.SelectIndexToChildList;
 
 
@@ -1120,8 +1115,7 @@ namespace wConfigTool
             bool isMinLen = false;
             // minLen counts UTF-8 bytes, not characters, so one CJK character counts as 3. "ab"
             // passes minLen 2, but a single CJK character passes minLen 3.
-            JObject parent2 = JObject.Parse(temp);
-            if (null != parent2.Property("minLen")) isMinLen = true;
+            if (null != parent.Property("minLen")) isMinLen = true;
             if (isMinLen && json["minLen"].ToString() != "")
             {
                 int allowMinLen = int.Parse(json["minLen"].ToString());
@@ -1198,17 +1192,17 @@ namespace wConfigTool
                 string PackStr = Pack_Json(); //将数据打包为string形式
 
                 //方便自己测试用 测试文件生成内容为jsondata才转换
-                byte[] TestJsondata = Encoding.UTF8.GetBytes(PackStr);
+                byte[] SendJsondata = Encoding.UTF8.GetBytes(PackStr);
                 string TestJsonFileName = MyGlobalVar.DIRPATH + MyGlobalVar.SingleSerialNum + "jsondata.txt"; //生成方便对比问题的JSON文件
                 // The debug copy is encoded with the system default code page, while the data
-                // actually sent (TestJsondata) is UTF-8. Non-ASCII text can therefore differ
+                // actually sent (SendJsondata) is UTF-8. Non-ASCII text can therefore differ
                 // between the file and the packet.
                 byte[] JsonByteData = Encoding.Default.GetBytes(PackStr);
                 MyTool.WriteFile(TestJsonFileName, JsonByteData);
 
                 // The UTF-8 JSON bytes are wrapped for the device identified by SingleSerialNum
                 // and sent once.
-                byte[] Data = MyTool.Get_SendConfigData(MyGlobalVar.SingleSerialNum, TestJsondata);//将JSON转换为字节流形式用于发送
+                byte[] Data = MyTool.Get_SendConfigData(MyGlobalVar.SingleSerialNum, SendJsondata);//将JSON转换为字节流形式用于发送
                 MyTool.SendData(Data);//发送信息
                 // The form closes after a fixed 3 seconds whether or not the device has confirmed.
                 // Confirmations only update the progress text in the meantime.
@@ -1279,11 +1273,11 @@ namespace wConfigTool
                             // selects with nothing chosen, so Next_Click reaches this only with a
                             // valid index. The option key must be numeric because it is sent as an
                             // int.
-                            string tempstr = selectInformationData.SelectIndexToKey[CurSelect.SelectedIndex];
-                            int kk = int.Parse(tempstr);
+                            string OptionKey = selectInformationData.SelectIndexToKey[CurSelect.SelectedIndex];
+                            int KeyValue = int.Parse(OptionKey);
                             writer.WriteStartObject();
                             writer.WritePropertyName(ControlName);
-                            writer.WriteValue(kk);
+                            writer.WriteValue(KeyValue);
                             writer.WriteEndObject();
                         }
                         break;
@@ -1349,8 +1343,8 @@ namespace wConfigTool
             // Elapsed fires on a thread-pool thread, so closing the form is marshalled to the UI
             // thread. The timer is closed here so it fires only once.
             this.BeginInvoke(new Action<string>(CloseTheForm), "");
-            System.Timers.Timer cc = (System.Timers.Timer)sender;
-            cc.Close();
+            System.Timers.Timer timer = (System.Timers.Timer)sender;
+            timer.Close();
         }
         /// <summary>
         /// 倒数计时完
@@ -1397,12 +1391,12 @@ namespace wConfigTool
         {
             try
             {
-                IPAddress GetIp = IPAddress.Parse(MyGlobalVar.LocalIp);
-                IPAddress MultIP = IPAddress.Parse("224.0.0.231");
-                EndPoint point = new IPEndPoint(GetIp, 22002);
+                IPAddress LocalIp = IPAddress.Parse(MyGlobalVar.LocalIp);
+                IPAddress MultiIp = IPAddress.Parse("224.0.0.231");
+                EndPoint point = new IPEndPoint(LocalIp, 22002);
                 RecvSocket.Bind(point);
-                MulticastOption DropMulTicast = new MulticastOption(MultIP, GetIp);
-                RecvSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, DropMulTicast);
+                MulticastOption AddMulticast = new MulticastOption(MultiIp, LocalIp);
+                RecvSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, AddMulticast);
 
                 // Each datagram is copied out at its received length, so DealData never sees stale
                 // bytes left in the buffer from a longer earlier packet.
@@ -1440,15 +1434,15 @@ namespace wConfigTool
             {
                 return;
             }
-            byte[] Hkey = new byte[2];//识别类型的关键字位
-            Buffer.BlockCopy(Data, 0, Hkey, 0, 2);
-            Hkey = MyTool.ReverseBytes(Hkey);
-            ushort Htip = BitConverter.ToUInt16(Hkey, 0);
+            byte[] HeadBytes = new byte[2];//识别类型的关键字位
+            Buffer.BlockCopy(Data, 0, HeadBytes, 0, 2);
+            HeadBytes = MyTool.ReverseBytes(HeadBytes);
+            ushort Head = BitConverter.ToUInt16(HeadBytes, 0);
 
             // Only packets whose first two bytes, read as a 16-bit value after ReverseBytes swaps
             // them, equal 0xb999 are parsed further; all other traffic is dropped here and only
             // the trailing log line runs.
-            if (Htip == 0xb999) //设备上报数据
+            if (MyTool.PACKET_HEAD == Head) //设备上报数据
             {
                 // The fixed header is 16 bytes; anything shorter cannot carry the length fields
                 // read below, so it is dropped rather than letting BlockCopy throw on the receive
@@ -1460,59 +1454,59 @@ namespace wConfigTool
                 byte[] MessageHeader = new byte[16];
                 Buffer.BlockCopy(Data, 0, MessageHeader, 0, 16);
 
-                byte[] CMA = new byte[2];
+                byte[] BodyLenBytes = new byte[2];
                 // Header bytes 6-7, byte-swapped, give the length of the encrypted body that
                 // follows the 16-byte header.
-                Buffer.BlockCopy(MessageHeader, 6, CMA, 0, 2);
-                CMA = MyTool.ReverseBytes(CMA);
-                ushort cma = BitConverter.ToUInt16(CMA, 0);
+                Buffer.BlockCopy(MessageHeader, 6, BodyLenBytes, 0, 2);
+                BodyLenBytes = MyTool.ReverseBytes(BodyLenBytes);
+                ushort bodyLen = BitConverter.ToUInt16(BodyLenBytes, 0);
 
                 // A body length larger than what arrived would make the copy below throw. For
-                // example, a 40-byte packet leaves 24 bytes after the header, so cma must be 24 or
+                // example, a 40-byte packet leaves 24 bytes after the header, so bodyLen must be 24 or
                 // less.
-                if (cma > Data.Length - 16)
+                if (bodyLen > Data.Length - 16)
                 {
                     return;
                 }
-                byte[] StrMessage = new byte[cma];
-                Buffer.BlockCopy(Data, 16, StrMessage, 0, (int)cma);
+                byte[] StrMessage = new byte[bodyLen];
+                Buffer.BlockCopy(Data, 16, StrMessage, 0, bodyLen);
 
                 // The body is decrypted with the shared key and IV in MyGlobalVar; a null result
                 // means decryption failed, and the packet is dropped.
-                byte[] Descrypt_StrMessage = MyTool.AESDecrypt(StrMessage, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
-                if (Descrypt_StrMessage == null)
+                byte[] Decrypt_StrMessage = MyTool.AESDecrypt(StrMessage, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
+                if (Decrypt_StrMessage == null)
                 {
                     return;
                 }
-                //去除无效字节获得 ASCL码形式的有效数据 //长度为 上报登陆报文的数据长度cma 低位字节和高位字节调换之前的16位
-                byte[] CMC = new byte[2];
+                //去除无效字节获得 ASCL码形式的有效数据 //长度为 上报登陆报文的数据长度bodyLen 低位字节和高位字节调换之前的16位
+                byte[] PlainLenBytes = new byte[2];
                 // Header bytes 4-5, byte-swapped, give the plain payload length inside the
                 // decrypted block. The decrypted block can be longer than this, so only the first
-                // cmc bytes are kept.
-                Buffer.BlockCopy(MessageHeader, 4, CMC, 0, 2);
-                CMC = MyTool.ReverseBytes(CMC);
-                ushort cmc = BitConverter.ToUInt16(CMC, 0);
+                // plainLen bytes are kept.
+                Buffer.BlockCopy(MessageHeader, 4, PlainLenBytes, 0, 2);
+                PlainLenBytes = MyTool.ReverseBytes(PlainLenBytes);
+                ushort plainLen = BitConverter.ToUInt16(PlainLenBytes, 0);
 
                 // A claimed payload length longer than the decrypted block would overrun the copy,
                 // so such packets are dropped.
-                if (cmc > Descrypt_StrMessage.Length)
+                if (plainLen > Decrypt_StrMessage.Length)
                 {
                     return;
                 }
-                byte[] Real_StrMessage = new byte[cmc];
-                Buffer.BlockCopy(Descrypt_StrMessage, 0, Real_StrMessage, 0, (int)cmc);
+                byte[] Real_StrMessage = new byte[plainLen];
+                Buffer.BlockCopy(Decrypt_StrMessage, 0, Real_StrMessage, 0, plainLen);
 
                 //校验crc
                 if (MyTool.MyCheckCrc(MessageHeader, Real_StrMessage))
                 {
                     //判断消息序列
-                    byte[] CSQ = new byte[2];
+                    byte[] SeqBytes = new byte[2];
                     // The message sequence is read from bytes 2-3 of the raw packet, also
                     // byte-swapped; only sequence 0x6 (the device's login report) is handled.
-                    Buffer.BlockCopy(Data, 2, CSQ, 0, 2);
-                    CSQ = MyTool.ReverseBytes(CSQ);
-                    ushort csq = BitConverter.ToUInt16(CSQ, 0);
-                    if (0x6 == csq)
+                    Buffer.BlockCopy(Data, 2, SeqBytes, 0, 2);
+                    SeqBytes = MyTool.ReverseBytes(SeqBytes);
+                    ushort seq = BitConverter.ToUInt16(SeqBytes, 0);
+                    if (0x6 == seq)
                         DealData_6(Real_StrMessage);//上报登陆报文
                 }
             }
