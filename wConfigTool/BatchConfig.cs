@@ -216,8 +216,7 @@ namespace wConfigTool
             }
             if (1 == MyGlobalVar.SelClearFault && 'f' == ControlLabel[0])
             {
-                int mylen = ControlLabel.Length;
-                ControlLabel = ControlLabel.Substring(1, mylen - 1);
+                ControlLabel = ControlLabel.Substring(1);
             }
 
             //去除重复的控件
@@ -235,7 +234,7 @@ namespace wConfigTool
                     Newtonsoft.Json.Linq.JArray ChildArray1 = (Newtonsoft.Json.Linq.JArray)ControlObject["child"];
                     for (int i = 0; i < ChildArray1.Count; i++)
                     {
-                        string wn = Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray1[i], ControlName);
+                        Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray1[i], ControlName);
                     }
                     // check_form and form both leave CurCheckFormName set after their children, so
                     // the next top-level control resets it in Get_SingleConfigWin.
@@ -248,7 +247,7 @@ namespace wConfigTool
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建form表单");
                     for (int i = 0; i < len; i++)
                     {
-                        string wn = Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray2[i], ControlName);
+                        Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray2[i], ControlName);
                     }
                     DistanceY += EveryAddY;
                     break;
@@ -272,12 +271,12 @@ namespace wConfigTool
                         ((ComboBox)this.Controls.Find(ControlName, true)[0]).Items.Add(OptionsLabel);
                         string CurIndexKey = ComboBoxOptions[i]["key"].ToString();
                         SelectIndexToKey[i] = CurIndexKey;
-                        string stringObJson_linq = ComboBoxOptions[i].ToString();
-                        bool isCQ_linq = false;
-                        Newtonsoft.Json.Linq.JObject o_linq = Newtonsoft.Json.Linq.JObject.Parse(stringObJson_linq);
-                        if (o_linq.Property("child") != null)
-                            isCQ_linq = true;
-                        if (isCQ_linq && ComboBoxOptions[i]["child"].ToString() != "")
+                        string OptionJson = ComboBoxOptions[i].ToString();
+                        bool HasChild = false;
+                        Newtonsoft.Json.Linq.JObject OptionObject = Newtonsoft.Json.Linq.JObject.Parse(OptionJson);
+                        if (OptionObject.Property("child") != null)
+                            HasChild = true;
+                        if (HasChild && ComboBoxOptions[i]["child"].ToString() != "")
                         {
                             var ChildArray = (Newtonsoft.Json.Linq.JArray)ComboBoxOptions[i]["child"];
                             for (int j = 0; j < ChildArray.Count; j++)
@@ -295,10 +294,10 @@ namespace wConfigTool
                             }
                         }
                     }
-                    SelectInformation SI = new SelectInformation();
-                    SI.SelectIndexToKey = SelectIndexToKey;
-                    SI.SelectIndexToChildList = SelectIndexChild;
-                    NameToSelectInformation.Add(ControlName, SI);
+                    SelectInformation SelectInfo = new SelectInformation();
+                    SelectInfo.SelectIndexToKey = SelectIndexToKey;
+                    SelectInfo.SelectIndexToChildList = SelectIndexChild;
+                    NameToSelectInformation.Add(ControlName, SelectInfo);
                     break;
                 case "input":
                     var Valid = (Newtonsoft.Json.Linq.JObject)ControlObject["valid"];
@@ -307,15 +306,15 @@ namespace wConfigTool
                     string ValidType = Valid["vtype"].ToString();
                     bool InputIsPwd = false;
                     if ("pwd" == ValidType) InputIsPwd = true;
-                    string stringObJson_linq2 = Valid.ToString();
-                    bool isCQ_linq2 = false;
-                    Newtonsoft.Json.Linq.JObject o_linq2 = Newtonsoft.Json.Linq.JObject.Parse(stringObJson_linq2);
-                    if (o_linq2.Property("maxLen") != null)
-                        isCQ_linq2 = true;
+                    string ValidJsonStr = Valid.ToString();
+                    bool HasMaxLen = false;
+                    Newtonsoft.Json.Linq.JObject ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
+                    if (ValidObject.Property("maxLen") != null)
+                        HasMaxLen = true;
                     int InputIsMaxlen = -1;
                     // A missing or empty maxLen leaves -1, which means no length limit on the
                     // TextBox.
-                    if (isCQ_linq2 && "" != Valid["maxLen"].ToString()) InputIsMaxlen = int.Parse(Valid["maxLen"].ToString());
+                    if (HasMaxLen && "" != Valid["maxLen"].ToString()) InputIsMaxlen = int.Parse(Valid["maxLen"].ToString());
                     Creat_Input(ControlType, ControlLabel, ControlName, InputIsMaxlen, InputIsPwd);
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建Input控件");
                     break;
@@ -643,9 +642,8 @@ namespace wConfigTool
             int index = SenderCombox.SelectedIndex;
             if (this.NameToSelectInformation.Contains(SenderCombox.Name))
             {
-                SelectInformation SI = new SelectInformation();
-                SI = (SelectInformation)NameToSelectInformation[SenderCombox.Name];
-                string[,] ControlList = SI.SelectIndexToChildList;
+                SelectInformation SelectInfo = (SelectInformation)NameToSelectInformation[SenderCombox.Name];
+                string[,] ControlList = SelectInfo.SelectIndexToChildList;
 
                 // Every child of every option is hidden first, then only the chosen option's
                 // children are shown.
@@ -672,9 +670,8 @@ namespace wConfigTool
             // because the index would be -1.
             if (0 <= index && this.NameToSelectInformation.Contains(SenderCombox.Name))
             {
-                SelectInformation SI = new SelectInformation();
-                SI = (SelectInformation)NameToSelectInformation[SenderCombox.Name];
-                string[,] ControlList = SI.SelectIndexToChildList;
+                SelectInformation SelectInfo = (SelectInformation)NameToSelectInformation[SenderCombox.Name];
+                string[,] ControlList = SelectInfo.SelectIndexToChildList;
 
                 for (int i = 0; i < SelectListNumMax; i++)
                 {
@@ -732,9 +729,8 @@ namespace wConfigTool
                     }
                     else
                         this.Show_Control(SenderCombox);
-                    SelectInformation SI = new SelectInformation();
-                    SI = (SelectInformation)NameToSelectInformation[ControlName];
-                    string[,] ControlList = SI.SelectIndexToChildList;
+                    SelectInformation SelectInfo = (SelectInformation)NameToSelectInformation[ControlName];
+                    string[,] ControlList = SelectInfo.SelectIndexToChildList;
                     if (Flag)
                     {
                         // When a nested select is shown with no selection, index is -1 and
@@ -797,10 +793,10 @@ namespace wConfigTool
             // validated in Fit_Textbox.
             if (!MyTool.JudgIPForm(SenderTxt.Text))
             {
-                MyError.SetError((TextBox)sender, "输入的ip地址格式不正确应为xx.xx.xx.xx");
+                MyError.SetError(SenderTxt, "输入的ip地址格式不正确应为xx.xx.xx.xx");
                 return;
             }
-            MyError.SetError((TextBox)sender, "");
+            MyError.SetError(SenderTxt, "");
         }
 
         private Boolean Test_UserInput()
@@ -847,17 +843,17 @@ namespace wConfigTool
             // Every input in NameToType has a valid entry, because Creat_Control stores one before
             // calling Creat_Input.
             Newtonsoft.Json.Linq.JObject ValidJson = (Newtonsoft.Json.Linq.JObject)this.InputNameToValid[SenderTxt.Name];
-            var stringObJson = ValidJson.ToString();
-            var o = Newtonsoft.Json.Linq.JObject.Parse(stringObJson);
+            var ValidJsonStr = ValidJson.ToString();
+            var ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
             this.MyError.SetError(SenderTxt, "");
 
 
             //判断可否为空
-            var IsCQ = false;
-            if (o.Property("allowBank") != null) IsCQ = true;
+            var HasAllowBank = false;
+            if (ValidObject.Property("allowBank") != null) HasAllowBank = true;
             // An empty box with allowBank true returns valid right away and skips all vtype and
             // length checks.
-            if (IsCQ && "" != ValidJson["allowBank"].ToString())
+            if (HasAllowBank && "" != ValidJson["allowBank"].ToString())
             {
                 // bool.Parse accepts only "True" or "False" in any case; any other template value
                 // throws here.
@@ -878,8 +874,8 @@ namespace wConfigTool
                 else this.MyError.SetError(sender, "");
             }
 
-            string vatype = ValidJson["vtype"].ToString();
-            switch (vatype)
+            string vtype = ValidJson["vtype"].ToString();
+            switch (vtype)
             {
                 case "getway":
                 case "ip":
@@ -893,7 +889,7 @@ namespace wConfigTool
                         MyError.SetError(SenderTxt, "输入的ip地址格式不正确或者输入的IP地址不可用");
                         flag = false;
                     }
-                    if (vatype == "ip")
+                    if (vtype == "ip")
                     {
                         TextBox SenderTxtFinall = (TextBox)this.Controls.Find(SenderTxt.Name + IpFinallyFlag, true)[0];
                         if (!MyTool.JudgIPForm(SenderTxtFinall.Text))
@@ -927,11 +923,11 @@ namespace wConfigTool
                     }
                     break;
                 case "mask":
-                    bool TIF;
+                    bool MaskError;
                     if (MyTool.JudgIPForm(SenderTxt.Text))
-                        TIF = !MyTool.TestMaskForm(SenderTxt.Text);
-                    else TIF = true;
-                    if (!TIF)
+                        MaskError = !MyTool.TestMaskForm(SenderTxt.Text);
+                    else MaskError = true;
+                    if (!MaskError)
                     {
                         this.MyError.SetError(SenderTxt, "");
                     }
@@ -965,11 +961,11 @@ namespace wConfigTool
             }
 
             //判断最小长度
-            bool IsCQ2 = false;
-            if (o.Property("minLen") != null) IsCQ2 = true;
+            bool HasMinLen = false;
+            if (ValidObject.Property("minLen") != null) HasMinLen = true;
             // The minLen check runs after the vtype check and overwrites its error message; a box
             // that fails vtype but passes minLen keeps the vtype error.
-            if (IsCQ2 && "" != ValidJson["minLen"].ToString())
+            if (HasMinLen && "" != ValidJson["minLen"].ToString())
             {
                 int MinLen = int.Parse(ValidJson["minLen"].ToString());
                 // When the clear-fault mode is on, input 2120 is allowed to be one byte shorter
@@ -1026,7 +1022,7 @@ namespace wConfigTool
         /// Builds {"data":[{name:value},...]} from every control recorded in NameToType. Each entry
         /// is a one-property object, and the order follows Hashtable enumeration, not screen order.
         /// </summary>
-        private string Pack_Json(uint DeviceCount)
+        private string Pack_Json(uint DeviceIndex)
         {
             StringWriter sw = new StringWriter();
             JsonWriter writer = new JsonTextWriter(sw);
@@ -1045,7 +1041,7 @@ namespace wConfigTool
                     case "input":
                         TextBox SenderTxt = (TextBox)this.Controls.Find(CurKey, true)[0];
                         var ValidJson = (Newtonsoft.Json.Linq.JObject)InputNameToValid[SenderTxt.Name];
-                        string vatype = ValidJson["vtype"].ToString();
+                        string vtype = ValidJson["vtype"].ToString();
                         // Disabled controls and empty text are left out, so hidden branches of a
                         // select and unchecked check_form groups are never sent.
                         if (!SenderTxt.Enabled) break;
@@ -1059,17 +1055,17 @@ namespace wConfigTool
                             MyGlobalVar.isPublicPlat = false;
                             MyGlobalVar.platAddress = SenderTxt.Text;
                         }
-                        if (vatype == "int")
+                        if (vtype == "int")
                         {
                             writer.WriteValue(int.Parse(SenderTxt.Text));
                         }
-                        else if (vatype == "ip")
+                        else if (vtype == "ip")
                         {
                             UInt32 result = MyTool.GetIpAddrUint(SenderTxt.Text);
                             // Adds the device's position in the send order to the start address,
                             // so each device receives its own address; Fit_Textbox has already
                             // checked the range against the end address.
-                            result += DeviceCount;
+                            result += DeviceIndex;
                             string NewIp = MyTool.IntToIp(result);
                             writer.WriteValue(NewIp);
                         }
@@ -1084,12 +1080,11 @@ namespace wConfigTool
                         ComboBox SenderSel = (ComboBox)this.Controls.Find(CurKey, true)[0];
                         if (SenderSel.Enabled)
                         {
-                            SelectInformation SelectInfoort;
-                            SelectInfoort = (SelectInformation)NameToSelectInformation[CurKey];
+                            SelectInformation SelectInfo = (SelectInformation)NameToSelectInformation[CurKey];
                             // SelectedIndex must be 0 or more here; Test_UserInput has already
                             // rejected enabled combo boxes with no selection before this thread is
                             // started.
-                            string Keys = SelectInfoort.SelectIndexToKey[SenderSel.SelectedIndex];
+                            string Keys = SelectInfo.SelectIndexToKey[SenderSel.SelectedIndex];
                             var Values = int.Parse(Keys);
                             writer.WriteStartObject();
                             writer.WritePropertyName(CurKey);
@@ -1119,9 +1114,6 @@ namespace wConfigTool
 
         private List<ControlClass> Get_ConfigJson(Newtonsoft.Json.Linq.JArray CurArray, Newtonsoft.Json.Linq.JArray NextArray)
         {
-            // min is not used; the merge compares every pair by index.
-            int min = CurArray.Count < NextArray.Count ? CurArray.Count : NextArray.Count;
-
             List<ControlClass> resultArray = new List<ControlClass>();
             // Keeps only the top-level controls whose index appears in both lists, in the order of
             // the first list; type and label are taken from the first.
@@ -1219,11 +1211,11 @@ namespace wConfigTool
                                     key = key
                                 };
                                 //如果说这个option里面有孩子的话 则需要进行遍历
-                                string stringObJson_linq3 = CurOption[i].ToString();
-                                bool isCQ_linq3 = false;
-                                Newtonsoft.Json.Linq.JObject o_linq3 = Newtonsoft.Json.Linq.JObject.Parse(stringObJson_linq3);
-                                if (o_linq3.Property("child") != null) isCQ_linq3 = true;
-                                if (!isCQ_linq3 || CurOption[i]["child"].ToString() == "")
+                                string OptionJson = CurOption[i].ToString();
+                                bool HasChild = false;
+                                Newtonsoft.Json.Linq.JObject OptionObject = Newtonsoft.Json.Linq.JObject.Parse(OptionJson);
+                                if (OptionObject.Property("child") != null) HasChild = true;
+                                if (!HasChild || CurOption[i]["child"].ToString() == "")
                                 {
                                     labelList.Add(lab);
                                     continue;
@@ -1258,18 +1250,18 @@ namespace wConfigTool
                     {
                         vtype = vtype
                     };
-                    string stringObJson_linq = Valid.ToString();
-                    bool isCQ_linq = false;
-                    Newtonsoft.Json.Linq.JObject o_linq = Newtonsoft.Json.Linq.JObject.Parse(stringObJson_linq);
-                    if (o_linq.Property("maxLen") != null) isCQ_linq = true;
-                    if (isCQ_linq && "" != Valid["maxLen"].ToString()) Val_json.maxLen = Valid["maxLen"].ToString();
-                    isCQ_linq = false;
-                    if (o_linq.Property("minLen") != null) isCQ_linq = true;
-                    if (isCQ_linq && "" != Valid["minLen"].ToString()) Val_json.minLen = Valid["minLen"].ToString();
-                    isCQ_linq = false;
-                    if (o_linq.Property("allowBank") != null) isCQ_linq = true;
-                    if (isCQ_linq && "" != Valid["allowBank"].ToString()) Val_json.allowBank = Valid["allowBank"].ToString();
-                    isCQ_linq = false;
+                    string ValidJsonStr = Valid.ToString();
+                    bool HasKey = false;
+                    Newtonsoft.Json.Linq.JObject ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
+                    if (ValidObject.Property("maxLen") != null) HasKey = true;
+                    if (HasKey && "" != Valid["maxLen"].ToString()) Val_json.maxLen = Valid["maxLen"].ToString();
+                    HasKey = false;
+                    if (ValidObject.Property("minLen") != null) HasKey = true;
+                    if (HasKey && "" != Valid["minLen"].ToString()) Val_json.minLen = Valid["minLen"].ToString();
+                    HasKey = false;
+                    if (ValidObject.Property("allowBank") != null) HasKey = true;
+                    if (HasKey && "" != Valid["allowBank"].ToString()) Val_json.allowBank = Valid["allowBank"].ToString();
+                    HasKey = false;
                     res_JSON.valid = Val_json;
                     MyTool.WriteLogInfo("info", LOGFILENAME, "ComPareControl()", res_JSON.index + "该input控件合并完成");
                     break;
@@ -1314,29 +1306,29 @@ namespace wConfigTool
                 MyThread.Start();
                 MyTool.WriteLogInfo("info", LOGFILENAME, "OpenSendThread()", "线程开启成功");
             }
-            catch (Exception tooLongEx)
+            catch (Exception err)
             {
-                MessageBox.Show(tooLongEx.ToString());
-                MyTool.WriteLogInfo("info", LOGFILENAME, "OpenSendThread()", "线程开启失败" + tooLongEx.ToString());
+                MessageBox.Show(err.ToString());
+                MyTool.WriteLogInfo("info", LOGFILENAME, "OpenSendThread()", "线程开启失败" + err.ToString());
                 MyGlobalVar.UserChoiceForm = 4;
                 this.Close();
             }
         }
         private void OpenSendPacket()
         {
-            UInt32 DeviceCou = 0;
+            UInt32 DeviceIndex = 0;
             foreach (DictionaryEntry item in MyGlobalVar.SelectSerialNumList)
             {
-                string OriginalString = PackedJson[(int)DeviceCou++];
+                string OriginalString = PackedJson[(int)DeviceIndex++];
                 string SerialNumber = (String)item.Key;
                 // The payload handed to Get_SendConfigData is UTF-8, while the copy written to the
                 // per-device file uses the system default code page; the two byte arrays differ
                 // whenever the text holds non-ASCII characters such as Chinese labels.
-                Byte[] OriginalData_DefUse = System.Text.Encoding.UTF8.GetBytes(OriginalString);
+                Byte[] OriginalData_Utf8 = System.Text.Encoding.UTF8.GetBytes(OriginalString);
                 Byte[] OriginalData = System.Text.Encoding.Default.GetBytes(OriginalString);
                 string filename = MyGlobalVar.DIRPATH + SerialNumber + "jsondata" + ".txt";
                 MyTool.WriteFile(filename, OriginalData);
-                Byte[] SendData = MyTool.Get_SendConfigData(SerialNumber, OriginalData_DefUse);
+                Byte[] SendData = MyTool.Get_SendConfigData(SerialNumber, OriginalData_Utf8);
                 MyTool.SendData(SendData);
                 // Short pause between devices so the sends are spaced out rather than issued back
                 // to back.
@@ -1374,10 +1366,10 @@ namespace wConfigTool
                 MyThread.Start();
                 MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启成功");
             }
-            catch (Exception tooLongEx)
+            catch (Exception err)
             {
-                MessageBox.Show(tooLongEx.ToString());
-                MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启失败" + tooLongEx.ToString());
+                MessageBox.Show(err.ToString());
+                MyTool.WriteLogInfo("info", LOGFILENAME, "MyOpenThread()", "线程开启失败" + err.ToString());
                 MyGlobalVar.UserChoiceForm = 4;
                 this.Close();
             }
@@ -1388,12 +1380,12 @@ namespace wConfigTool
             try
             {
                 IPAddress BindIPAddress = IPAddress.Parse(MyGlobalVar.LocalIp);
-                IPAddress MyIPAddress = IPAddress.Parse("224.0.0.231");
-                EndPoint EPA = new IPEndPoint(BindIPAddress, 22002);
+                IPAddress MultiIPAddress = IPAddress.Parse("224.0.0.231");
+                EndPoint LocalEP = new IPEndPoint(BindIPAddress, 22002);
                 // Binds to the local address selected earlier on port 22002 and joins the
                 // multicast group on that interface, so replies arrive only through that adapter.
-                RecvSocket.Bind(EPA);
-                MulticastOption MyMultiCast = new MulticastOption(MyIPAddress, BindIPAddress);
+                RecvSocket.Bind(LocalEP);
+                MulticastOption MyMultiCast = new MulticastOption(MultiIPAddress, BindIPAddress);
                 RecvSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, MyMultiCast);
                 // Datagrams larger than 7168 bytes would not fit in this receive buffer.
                 byte[] AllData = new byte[7168];
@@ -1403,7 +1395,7 @@ namespace wConfigTool
                     {
                         // ReceiveFrom blocks until data arrives; closing RecvSocket from
                         // CloseThread makes it throw, and that exception is what ends this loop.
-                        int ReceivedLength = RecvSocket.ReceiveFrom(AllData, ref EPA);
+                        int ReceivedLength = RecvSocket.ReceiveFrom(AllData, ref LocalEP);
                         byte[] Packet = new byte[ReceivedLength];
                         Buffer.BlockCopy(AllData, 0, Packet, 0, ReceivedLength);
                         DealData(Packet);
@@ -1433,43 +1425,43 @@ namespace wConfigTool
             var temp = new byte[2];
             Buffer.BlockCopy(Data, 0, temp, 0, 2);
             Byte[] temp2 = MyTool.ReverseBytes(temp);
-            ushort PayloadLength_2 = (ushort)BitConverter.ToInt16(temp2, 0);
+            ushort Head = BitConverter.ToUInt16(temp2, 0);
             // Only datagrams whose first two bytes, read big-endian, equal 0xB999 are handled;
             // everything else is ignored apart from the log line.
-            if (PayloadLength_2 == 0xB999)
+            if (MyTool.PACKET_HEAD == Head)
             {
                 Byte[] MyHeader = new byte[16];
                 Buffer.BlockCopy(Data, 0, MyHeader, 0, 16);
                 Byte[] PayloadLength = new byte[2];
                 Buffer.BlockCopy(MyHeader, 6, PayloadLength, 0, 2);
                 Byte[] PayloadLength2 = MyTool.ReverseBytes(PayloadLength);
-                ushort MyPayloadLength = (ushort)BitConverter.ToInt16(PayloadLength2, 0);
+                ushort MyPayloadLength = BitConverter.ToUInt16(PayloadLength2, 0);
                 // Rejects a payload length in header bytes 6-7 that runs past the received
                 // datagram, so the BlockCopy below stays in bounds.
                 if (MyPayloadLength > Data.Length - 16)
                     return;
                 Byte[] MyPayload = new byte[MyPayloadLength];
                 Buffer.BlockCopy(Data, 16, MyPayload, 0, MyPayloadLength);
-                Byte[] MyUndercoat_VirtualHead = MyTool.AESDecrypt(MyPayload, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
+                Byte[] MyDecryptedData = MyTool.AESDecrypt(MyPayload, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
                 Byte[] MyDataLength = new byte[2];
                 Buffer.BlockCopy(MyHeader, 4, MyDataLength, 0, 2);
                 Byte[] MyDataLength2 = MyTool.ReverseBytes(MyDataLength);
                 // Header bytes 4-5 give the plaintext length; the decrypted buffer can be longer
                 // because of padding, so it is trimmed to this length after the bounds check.
-                ushort MyRealDataLength = (ushort)BitConverter.ToInt16(MyDataLength2, 0);
-                if (null == MyUndercoat_VirtualHead || MyRealDataLength > MyUndercoat_VirtualHead.Length)
+                ushort MyRealDataLength = BitConverter.ToUInt16(MyDataLength2, 0);
+                if (null == MyDecryptedData || MyRealDataLength > MyDecryptedData.Length)
                     return;
-                Byte[] MyUndercoat = new byte[MyRealDataLength];
-                Buffer.BlockCopy(MyUndercoat_VirtualHead, 0, MyUndercoat, 0, MyRealDataLength);
-                if (MyTool.MyCheckCrc(MyHeader, MyUndercoat))
+                Byte[] MyPlainData = new byte[MyRealDataLength];
+                Buffer.BlockCopy(MyDecryptedData, 0, MyPlainData, 0, MyRealDataLength);
+                if (MyTool.MyCheckCrc(MyHeader, MyPlainData))
                 {
                     Byte[] Type = new byte[2];
                     Buffer.BlockCopy(Data, 2, Type, 0, 2);
                     Byte[] Type2 = MyTool.ReverseBytes(Type);
-                    ushort MyType = (ushort)BitConverter.ToInt16(Type2, 0);
+                    ushort MyType = BitConverter.ToUInt16(Type2, 0);
                     // Only type 6 (header bytes 2-3) is handled; it carries the serial number of a
                     // device reporting success.
-                    if (0x0006 == MyType) DealData_6(MyUndercoat);
+                    if (0x0006 == MyType) DealData_6(MyPlainData);
                 }
             }
 
@@ -1491,7 +1483,7 @@ namespace wConfigTool
                 configedNum++;
                 this.BeginInvoke(new Action<string>(ChangeLoadingText), "");
             }
-            MyTool.WriteLogInfo("info", LOGFILENAME, "DealData_6" + "", "已经接收到设备上报的序列号");
+            MyTool.WriteLogInfo("info", LOGFILENAME, "DealData_6", "已经接收到设备上报的序列号");
         }
         /// <summary>
         /// 更新配置的序列号数量
