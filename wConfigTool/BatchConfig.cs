@@ -103,7 +103,7 @@ namespace wConfigTool
             MyTool.WriteLogInfo("info", LOGFILENAME, "BatchConfig_Load()", "已经获取到JSON字符串的文件列表");
             int i = 1;
             string ResultString = EmptyJson;
-            Newtonsoft.Json.Linq.JArray resultArray = Newtonsoft.Json.Linq.JArray.Parse(ResultString);
+            JArray resultArray = JArray.Parse(ResultString);
             // Folds every model's template into one: the first file is the seed, and each later
             // file is intersected with the running result so only settings common to all models
             // remain.
@@ -125,7 +125,7 @@ namespace wConfigTool
                 else
                 {
                     string NewConfig = MyTool.ReadFile(FileName);
-                    Newtonsoft.Json.Linq.JArray resultArray2 = GetJArray(NewConfig);
+                    JArray resultArray2 = GetJArray(NewConfig);
                     if (null == resultArray || null == resultArray2)
                     {
                         ResultString = EmptyJson;
@@ -139,7 +139,7 @@ namespace wConfigTool
                     // Round-trips the merged object through JSON and back to a JArray so the next
                     // iteration can compare against it like a file read from disk.
                     ResultString = ChangeToJson(res);
-                    Newtonsoft.Json.Linq.JObject jo = (Newtonsoft.Json.Linq.JObject)JsonConvert.DeserializeObject(ResultString);
+                    JObject jo = (JObject)JsonConvert.DeserializeObject(ResultString);
                     ResultString = jo.ToString();
                     resultArray = GetJArray(ResultString);
                 }
@@ -155,8 +155,8 @@ namespace wConfigTool
             //测试json文件是否合法
             try
             {
-                Newtonsoft.Json.Linq.JObject o = (Newtonsoft.Json.Linq.JObject)JsonConvert.DeserializeObject(ResultString);
-                Newtonsoft.Json.Linq.JArray jsonTpl = (Newtonsoft.Json.Linq.JArray)o["tpl"];
+                JObject o = (JObject)JsonConvert.DeserializeObject(ResultString);
+                JArray jsonTpl = (JArray)o["tpl"];
                 Get_SingleConfigWin(jsonTpl);
             }
             catch (Exception)
@@ -190,19 +190,19 @@ namespace wConfigTool
 
         }
 
-        private void Get_SingleConfigWin(Newtonsoft.Json.Linq.JArray TplArray)
+        private void Get_SingleConfigWin(JArray TplArray)
         {
             for (int i = 0; i < TplArray.Count; i++)
             {
                 // Top-level controls have no parent, and each starts outside any group box.
                 string Father = "-1";
                 CurCheckFormName = "";
-                Newtonsoft.Json.Linq.JObject Control = (Newtonsoft.Json.Linq.JObject)TplArray[i];
+                JObject Control = (JObject)TplArray[i];
                 Creat_Control(Control, Father);
             }
         }
 
-        private String Creat_Control(Newtonsoft.Json.Linq.JObject ControlObject, string Father)
+        private String Creat_Control(JObject ControlObject, string Father)
         {
             string ControlType = ControlObject["type"].ToString();
             string ControlLabel = ControlObject["label"].ToString();
@@ -231,23 +231,23 @@ namespace wConfigTool
                 case "check_form":
                     Creat_CheckForm(ControlType, ControlLabel, ControlName);
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建checkform表单");
-                    Newtonsoft.Json.Linq.JArray ChildArray1 = (Newtonsoft.Json.Linq.JArray)ControlObject["child"];
+                    JArray ChildArray1 = (JArray)ControlObject["child"];
                     for (int i = 0; i < ChildArray1.Count; i++)
                     {
-                        Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray1[i], ControlName);
+                        Creat_Control((JObject)ChildArray1[i], ControlName);
                     }
                     // check_form and form both leave CurCheckFormName set after their children, so
                     // the next top-level control resets it in Get_SingleConfigWin.
                     DistanceY += EveryAddY;
                     break;
                 case "form":
-                    var ChildArray2 = (Newtonsoft.Json.Linq.JArray)ControlObject["child"];
+                    var ChildArray2 = (JArray)ControlObject["child"];
                     int len = ChildArray2.Count;
                     Creat_Form(ControlType, ControlLabel, ControlName);
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建form表单");
                     for (int i = 0; i < len; i++)
                     {
-                        Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray2[i], ControlName);
+                        Creat_Control((JObject)ChildArray2[i], ControlName);
                     }
                     DistanceY += EveryAddY;
                     break;
@@ -255,7 +255,7 @@ namespace wConfigTool
                 case "radio_group":
                     Creat_Select(ControlType, ControlLabel, ControlName);
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建select控件");
-                    var ComboBoxOptions = (Newtonsoft.Json.Linq.JArray)ControlObject["options"];
+                    var ComboBoxOptions = (JArray)ControlObject["options"];
                     string[] SelectIndexToKey = new string[SelectListNumMax];
                     string[,] SelectIndexChild = new string[SelectListNumMax, ChildNumMax];
                     // Every option's children are laid out starting at the same Y, so they overlap
@@ -273,15 +273,15 @@ namespace wConfigTool
                         SelectIndexToKey[i] = CurIndexKey;
                         string OptionJson = ComboBoxOptions[i].ToString();
                         bool HasChild = false;
-                        Newtonsoft.Json.Linq.JObject OptionObject = Newtonsoft.Json.Linq.JObject.Parse(OptionJson);
+                        JObject OptionObject = JObject.Parse(OptionJson);
                         if (OptionObject.Property("child") != null)
                             HasChild = true;
                         if (HasChild && ComboBoxOptions[i]["child"].ToString() != "")
                         {
-                            var ChildArray = (Newtonsoft.Json.Linq.JArray)ComboBoxOptions[i]["child"];
+                            var ChildArray = (JArray)ComboBoxOptions[i]["child"];
                             for (int j = 0; j < ChildArray.Count; j++)
                             {
-                                Father = Creat_Control((Newtonsoft.Json.Linq.JObject)ChildArray[j], ControlName);
+                                Father = Creat_Control((JObject)ChildArray[j], ControlName);
                                 // Children skipped by the clear-fault filter return null and leave
                                 // an empty slot in the child table.
                                 if (null == Father) continue;
@@ -300,7 +300,7 @@ namespace wConfigTool
                     NameToSelectInformation.Add(ControlName, SelectInfo);
                     break;
                 case "input":
-                    var Valid = (Newtonsoft.Json.Linq.JObject)ControlObject["valid"];
+                    var Valid = (JObject)ControlObject["valid"];
                     if (!this.InputNameToValid.Contains(ControlName))
                         this.InputNameToValid.Add(ControlName, Valid);
                     string ValidType = Valid["vtype"].ToString();
@@ -308,7 +308,7 @@ namespace wConfigTool
                     if ("pwd" == ValidType) InputIsPwd = true;
                     string ValidJsonStr = Valid.ToString();
                     bool HasMaxLen = false;
-                    Newtonsoft.Json.Linq.JObject ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
+                    JObject ValidObject = JObject.Parse(ValidJsonStr);
                     if (ValidObject.Property("maxLen") != null)
                         HasMaxLen = true;
                     int InputIsMaxlen = -1;
@@ -319,7 +319,7 @@ namespace wConfigTool
                     MyTool.WriteLogInfo("info", LOGFILENAME, "Creat_Control()", "成功创建Input控件");
                     break;
                 case "check_group":
-                    var CheckGroupChild = (Newtonsoft.Json.Linq.JArray)ControlObject["child"];
+                    var CheckGroupChild = (JArray)ControlObject["child"];
                     // Members of a group are registered in NameToType as "check"; the group name
                     // itself stays "check_group", since NameToType was filled earlier in the
                     // method.
@@ -397,7 +397,7 @@ namespace wConfigTool
 
         private void Creat_Input(string ControlType, string ControlLabel, string ControlName, int Maxlen, bool IsPwd)
         {
-            var Valid = (Newtonsoft.Json.Linq.JObject)InputNameToValid[ControlName];
+            var Valid = (JObject)InputNameToValid[ControlName];
             string ValidType = Valid["vtype"].ToString();
             if (ValidType != "ip")
             {
@@ -489,7 +489,7 @@ namespace wConfigTool
             }
         }
 
-        private void Creat_CheckGroup(string ControlType, string ControlLabel, string ControlName, Newtonsoft.Json.Linq.JArray CheckGroupChild)
+        private void Creat_CheckGroup(string ControlType, string ControlLabel, string ControlName, JArray CheckGroupChild)
         {
             Creat_Label(ControlLabel, ControlName);
             int len = CheckGroupChild.Count;
@@ -704,7 +704,7 @@ namespace wConfigTool
                         this.Show_Control(SenderTxt);
                     if (this.InputNameToValid.Contains(ControlName))
                     {
-                        Newtonsoft.Json.Linq.JObject ValidJson = (Newtonsoft.Json.Linq.JObject)this.InputNameToValid[ControlName];
+                        JObject ValidJson = (JObject)this.InputNameToValid[ControlName];
                         string ValdType = ValidJson["vtype"].ToString();
                         if (ValdType == "ip")
                         {
@@ -842,9 +842,9 @@ namespace wConfigTool
             TextBox SenderTxt = sender;
             // Every input in NameToType has a valid entry, because Creat_Control stores one before
             // calling Creat_Input.
-            Newtonsoft.Json.Linq.JObject ValidJson = (Newtonsoft.Json.Linq.JObject)this.InputNameToValid[SenderTxt.Name];
+            JObject ValidJson = (JObject)this.InputNameToValid[SenderTxt.Name];
             var ValidJsonStr = ValidJson.ToString();
-            var ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
+            var ValidObject = JObject.Parse(ValidJsonStr);
             this.MyError.SetError(SenderTxt, "");
 
 
@@ -1040,7 +1040,7 @@ namespace wConfigTool
                 {
                     case "input":
                         TextBox SenderTxt = (TextBox)this.Controls.Find(CurKey, true)[0];
-                        var ValidJson = (Newtonsoft.Json.Linq.JObject)InputNameToValid[SenderTxt.Name];
+                        var ValidJson = (JObject)InputNameToValid[SenderTxt.Name];
                         string vtype = ValidJson["vtype"].ToString();
                         // Disabled controls and empty text are left out, so hidden branches of a
                         // select and unchecked check_form groups are never sent.
@@ -1112,7 +1112,7 @@ namespace wConfigTool
             return json;
         }
 
-        private List<ControlClass> Get_ConfigJson(Newtonsoft.Json.Linq.JArray CurArray, Newtonsoft.Json.Linq.JArray NextArray)
+        private List<ControlClass> Get_ConfigJson(JArray CurArray, JArray NextArray)
         {
             List<ControlClass> resultArray = new List<ControlClass>();
             // Keeps only the top-level controls whose index appears in both lists, in the order of
@@ -1123,7 +1123,7 @@ namespace wConfigTool
                 {
                     if (CurArray[i]["index"].ToString() == NextArray[j]["index"].ToString())
                     {
-                        var R_Json = ComPareControl((Newtonsoft.Json.Linq.JObject)CurArray[i], (Newtonsoft.Json.Linq.JObject)NextArray[j]);
+                        var R_Json = ComPareControl((JObject)CurArray[i], (JObject)NextArray[j]);
                         resultArray.Add(R_Json);
                     }
                 }
@@ -1136,14 +1136,14 @@ namespace wConfigTool
             return JsonConvert.SerializeObject(CurControl);
         }
 
-        private Newtonsoft.Json.Linq.JArray GetJArray(string str)
+        private JArray GetJArray(string str)
         {
             try
             {
-                Newtonsoft.Json.Linq.JObject o = (Newtonsoft.Json.Linq.JObject)JsonConvert.DeserializeObject(str);
+                JObject o = (JObject)JsonConvert.DeserializeObject(str);
                 // Returns null for text that is not a JSON object and for invalid JSON; an object
                 // without "tpl" also gives null.
-                Newtonsoft.Json.Linq.JArray jsonTpl = (Newtonsoft.Json.Linq.JArray)o["tpl"];
+                JArray jsonTpl = (JArray)o["tpl"];
                 return jsonTpl;
             }
             catch
@@ -1152,7 +1152,7 @@ namespace wConfigTool
             }
         }
 
-        private ControlClass ComPareControl(Newtonsoft.Json.Linq.JObject CurJson, Newtonsoft.Json.Linq.JObject NextJson)
+        private ControlClass ComPareControl(JObject CurJson, JObject NextJson)
         {
             // Callers have already matched the index, so this null result does not come up on the
             // paths shown.
@@ -1172,8 +1172,8 @@ namespace wConfigTool
             {
                 case "form":
                 case "check_form":
-                    var CurChild = (Newtonsoft.Json.Linq.JArray)CurJson["child"];
-                    var NextChild = (Newtonsoft.Json.Linq.JArray)NextJson["child"];
+                    var CurChild = (JArray)CurJson["child"];
+                    var NextChild = (JArray)NextJson["child"];
                     int LenCur = CurChild.Count;
                     int LenNext = NextChild.Count;
                     List<ControlClass> childList = new List<ControlClass>();
@@ -1182,7 +1182,7 @@ namespace wConfigTool
                         for (int j = 0; j < LenNext; j++)
                             if (CurChild[i]["index"].ToString() == NextChild[j]["index"].ToString())
                             {
-                                ControlClass ControlsJson = ComPareControl((Newtonsoft.Json.Linq.JObject)CurChild[i], (Newtonsoft.Json.Linq.JObject)NextChild[j]);
+                                ControlClass ControlsJson = ComPareControl((JObject)CurChild[i], (JObject)NextChild[j]);
                                 if (null != ControlsJson) childList.Add(ControlsJson);
                             }
                     }
@@ -1191,8 +1191,8 @@ namespace wConfigTool
                     break;
                 case "select":
                 case "radio_group":
-                    var CurOption = (Newtonsoft.Json.Linq.JArray)CurJson["options"];
-                    var NextOption = (Newtonsoft.Json.Linq.JArray)NextJson["options"];
+                    var CurOption = (JArray)CurJson["options"];
+                    var NextOption = (JArray)NextJson["options"];
                     int LenOCur = CurOption.Count;
                     int LenONext = NextOption.Count;
                     List<LabelClass> labelList = new List<LabelClass>();
@@ -1213,15 +1213,15 @@ namespace wConfigTool
                                 //如果说这个option里面有孩子的话 则需要进行遍历
                                 string OptionJson = CurOption[i].ToString();
                                 bool HasChild = false;
-                                Newtonsoft.Json.Linq.JObject OptionObject = Newtonsoft.Json.Linq.JObject.Parse(OptionJson);
+                                JObject OptionObject = JObject.Parse(OptionJson);
                                 if (OptionObject.Property("child") != null) HasChild = true;
                                 if (!HasChild || CurOption[i]["child"].ToString() == "")
                                 {
                                     labelList.Add(lab);
                                     continue;
                                 }
-                                var CurCheckChild = (Newtonsoft.Json.Linq.JArray)CurOption[i]["child"];
-                                var NextCheckChild = (Newtonsoft.Json.Linq.JArray)NextOption[j]["child"];
+                                var CurCheckChild = (JArray)CurOption[i]["child"];
+                                var NextCheckChild = (JArray)NextOption[j]["child"];
                                 int lenChildCur = CurCheckChild.Count;
                                 int lenChildNext = NextCheckChild.Count;
                                 List<ControlClass> childList2 = new List<ControlClass>();
@@ -1230,7 +1230,7 @@ namespace wConfigTool
                                     for (int k = 0; k < lenChildNext; k++)
                                         if (CurCheckChild[m]["index"].ToString() == NextCheckChild[k]["index"].ToString())
                                         {
-                                            ControlClass CurJson2 = ComPareControl((Newtonsoft.Json.Linq.JObject)CurCheckChild[m], (Newtonsoft.Json.Linq.JObject)NextCheckChild[k]);
+                                            ControlClass CurJson2 = ComPareControl((JObject)CurCheckChild[m], (JObject)NextCheckChild[k]);
                                             if (null != CurJson2) childList2.Add(CurJson2);
                                         }
                                 }
@@ -1244,7 +1244,7 @@ namespace wConfigTool
                 case "input":
                     // Validation rules come from the first template only; the second template's
                     // rules for the same input are ignored.
-                    var Valid = (Newtonsoft.Json.Linq.JObject)CurJson["valid"];
+                    var Valid = (JObject)CurJson["valid"];
                     string vtype = Valid["vtype"].ToString();
                     ValidClass Val_json = new ValidClass
                     {
@@ -1252,7 +1252,7 @@ namespace wConfigTool
                     };
                     string ValidJsonStr = Valid.ToString();
                     bool HasKey = false;
-                    Newtonsoft.Json.Linq.JObject ValidObject = Newtonsoft.Json.Linq.JObject.Parse(ValidJsonStr);
+                    JObject ValidObject = JObject.Parse(ValidJsonStr);
                     if (ValidObject.Property("maxLen") != null) HasKey = true;
                     if (HasKey && "" != Valid["maxLen"].ToString()) Val_json.maxLen = Valid["maxLen"].ToString();
                     HasKey = false;
@@ -1266,8 +1266,8 @@ namespace wConfigTool
                     MyTool.WriteLogInfo("info", LOGFILENAME, "ComPareControl()", res_JSON.index + "该input控件合并完成");
                     break;
                 case "check_group":
-                    var CurCheckGroup = (Newtonsoft.Json.Linq.JArray)CurJson["child"];
-                    var NextCheckGroup = (Newtonsoft.Json.Linq.JArray)NextJson["child"];
+                    var CurCheckGroup = (JArray)CurJson["child"];
+                    var NextCheckGroup = (JArray)NextJson["child"];
                     int lenCur = CurCheckGroup.Count;
                     int lenNext = NextCheckGroup.Count;
                     List<ControlClass> childList3 = new List<ControlClass>();
