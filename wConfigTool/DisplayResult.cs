@@ -335,7 +335,7 @@ namespace wConfigTool
             // Only the device head 0xB999, the one SingleConfig and BatchConfig accept too, is
             // parsed. Packets with any other head value are skipped, but they still reach the
             // final log line.
-            if (i_protocol_head == 0xB999)  //如果是正确的报文
+            if (MyTool.PACKET_HEAD == i_protocol_head)  //如果是正确的报文
             {
                 byte[] header_package = new byte[16];
                 System.Buffer.BlockCopy(Data, 0, header_package, 0, 16);
@@ -356,8 +356,7 @@ namespace wConfigTool
                 byte[] newdata = new byte[datalength];
                 System.Buffer.BlockCopy(Data, 16, newdata, 0, datalength);
                 //解密，用临时字符串保存接收的数据帧头+解密之后的数据。
-                byte[] temp;
-                temp = MyTool.AESDecrypt(newdata, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
+                byte[] temp = MyTool.AESDecrypt(newdata, MyGlobalVar.MyKey, MyGlobalVar.MyIv);
 
                 //取出CRC校验数据的长度 4-5
                 byte[] crcdata_byte = new byte[2];
@@ -372,12 +371,12 @@ namespace wConfigTool
                     return;
                 }
 
-                byte[] IsRightCrc = new byte[crcdatalength];
-                System.Buffer.BlockCopy(temp, 0, IsRightCrc, 0, crcdatalength);
+                byte[] crcdata = new byte[crcdatalength];
+                System.Buffer.BlockCopy(temp, 0, crcdata, 0, crcdatalength);
 
                 // The CRC check covers the 16-byte header together with the first crcdatalength
                 // bytes of the decrypted body. Only that prefix is passed on as the payload.
-                if (MyTool.MyCheckCrc(header_package, IsRightCrc))  //CRC检验
+                if (MyTool.MyCheckCrc(header_package, crcdata))  //CRC检验
                 {
                     byte[] protocol_num = new byte[2];
                     System.Buffer.BlockCopy(Data, 2, protocol_num, 0, 2);
@@ -389,7 +388,7 @@ namespace wConfigTool
                         // Only protocol number 6 is handled. Every other number is dropped after
                         // passing the CRC check.
                         case 6: //AC
-                            DealData_6(IsRightCrc);
+                            DealData_6(crcdata);
                             break;
                         default:
                             break;
