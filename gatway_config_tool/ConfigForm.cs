@@ -76,7 +76,7 @@ namespace gatway_config_tool
             TEXT_SIZE_L = Con_SelDHCPOrStatic.Size.Height;
             TEXT_SIZE_W = Con_SelDHCPOrStatic.Size.Width;
         }
-        private void Init_Water_Text(TabPage fater_con, Water_Text water_text, String context, int y, int maxlength)
+        private void Init_Water_Text(TabPage father_con, Water_Text water_text, String context, int y, int maxlength)
         {
             water_text.Size = new System.Drawing.Size(TEXT_SIZE_W, TEXT_SIZE_L);
             water_text.Location = new System.Drawing.Point(TEXT_X_START, y);
@@ -86,7 +86,7 @@ namespace gatway_config_tool
             // The maximum lengths come from the callers: 15 for dotted IPv4 text, 32 for the
             // company ID and 5 for the port.
             water_text.MaxLength = maxlength;            
-            fater_con.Controls.Add(water_text);
+            father_con.Controls.Add(water_text);
         }
         private void Init_Config_Con()
         {
@@ -159,8 +159,7 @@ namespace gatway_config_tool
                 if (Global_Class.recv_class.recv_flag)
                 {
                     string con = System.Text.Encoding.UTF8.GetString(Global_Class.recv_class.recv_buff);
-                    Config_Class config = new Config_Class();
-                    config = (Config_Class)JsonConvert.DeserializeObject(con, config.GetType());
+                    Config_Class config = JsonConvert.DeserializeObject<Config_Class>(con);
                     // This runs after every field has been hidden and disabled. Setting the index
                     // fires Con_SelDHCPOrStatic_SelectedIndexChanged, which shows and enables the
                     // static fields only when the static item is chosen.
@@ -204,8 +203,8 @@ namespace gatway_config_tool
                     Con_PortText.Text = config.port.ToString();
 
                     // Only the value 1 checks the box. Any other value leaves it unchecked.
-                    Con_SshCheckBox.Checked = config.ssh == 1 ? true : false;
-                    Con_TelCheckBox.Checked = config.telnet == 1 ? true : false;                 
+                    Con_SshCheckBox.Checked = config.ssh == 1;
+                    Con_TelCheckBox.Checked = config.telnet == 1;                 
                 }
             }          
         }
@@ -302,7 +301,7 @@ namespace gatway_config_tool
             // one device is selected. With several devices, DHCP sits at index 0. So the item text
             // is mapped instead: DHCP becomes 1, static becomes 0, and no selection becomes
             // DEFAULT_OPTION (2).
-            config.getipway = Con_SelDHCPOrStatic.SelectedIndex < 0 ? DEFAULT_OPTION : (Byte)(Con_SelDHCPOrStatic.SelectedItem.ToString() == DHCP_ITEM ? 1 : 0);
+            config.getipway = Con_SelDHCPOrStatic.SelectedIndex < 0 ? DEFAULT_OPTION : (Con_SelDHCPOrStatic.SelectedItem.ToString() == DHCP_ITEM ? 1 : 0);
             config.ip = Con_IPAddressText.Enabled == true ? Con_IPAddressText.Text : null;
             config.mask = Con_MaskText.Enabled == true ? Con_MaskText.Text : null;
             config.gatway = Con_GatwayText.Enabled == true ? Con_GatwayText.Text : null;
@@ -311,8 +310,8 @@ namespace gatway_config_tool
             config.accessplug = Con_AccessPlutSel.SelectedIndex < 0 ? DEFAULT_OPTION : Con_AccessPlutSel.SelectedIndex;
             config.companyid = Con_ComPanyIDText.Enabled == true ? Con_ComPanyIDText.Text : null;
             config.plutaddr = Con_PlutAddressText.Enabled == true ? Con_PlutAddressText.Text : null;
-            config.ssh =Con_SshCheckBox.Checked == false ? 0 : (Byte)1;
-            config.telnet = Con_TelCheckBox.Checked == false ? 0 : (Byte)1;
+            config.ssh =Con_SshCheckBox.Checked == false ? 0 : 1;
+            config.telnet = Con_TelCheckBox.Checked == false ? 0 : 1;
             //端口号
             if (Con_PortText.Enabled == true)
             {
@@ -322,8 +321,7 @@ namespace gatway_config_tool
                 config.port = ushort.Parse(Con_PortText.Text);
             }
             String con = JsonConvert.SerializeObject(config);
-            Byte[] tmp = System.Text.Encoding.UTF8.GetBytes(con);
-            return tmp;
+            return System.Text.Encoding.UTF8.GetBytes(con);
         }
         private void Con_ConfigButton_Click(object o, EventArgs e)
         {
@@ -357,7 +355,6 @@ namespace gatway_config_tool
             Cursor = Cursors.Default;
             Close();
             DialogResult = DialogResult.OK;
-            return;
         }
         void Con_CancleButton_Click(object o, EventArgs e)
         {

@@ -334,7 +334,7 @@ namespace gatway_config_tool
                         if (Con_DevList.CheckedItems.Count == 1)
                         {
                             // 配置
-                            Config_Function(Con_DevList.CheckedItems[0].SubItems[3].Text);
+                            Config_Function(Con_DevList.CheckedItems[0].SubItems[MAC_INDEX].Text);
                         }
                         else
                         {
@@ -592,8 +592,7 @@ namespace gatway_config_tool
             {
                 string buffer =
                     System.Text.Encoding.UTF8.GetString(data);
-                Device_Info dev_info = new Device_Info();
-                dev_info = (Device_Info)Newtonsoft.Json.JsonConvert.DeserializeObject(buffer, dev_info.GetType());
+                Device_Info dev_info = Newtonsoft.Json.JsonConvert.DeserializeObject<Device_Info>(buffer);
                 // This read happens outside list_lock, so it can race with Refres_Fun clearing the
                 // table.
                 if (Global_Class.mac_to_dev_info.Contains(dev_info.mac))

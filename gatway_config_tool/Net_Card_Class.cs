@@ -69,8 +69,7 @@ namespace gatway_config_tool
         static byte[] packet;
         public static LibPcapLiveDevice Get_Net_Card_Dev(string net_card_name)
         {
-            LibPcapLiveDevice ret = (LibPcapLiveDevice)net_card_dic[net_card_name];
-            return ret;
+            return (LibPcapLiveDevice)net_card_dic[net_card_name];
         }
 
         /// <summary>
@@ -123,21 +122,20 @@ namespace gatway_config_tool
         public static void Close_Net_Card_Dev(string net_card_name)
         {
             // A name that is not registered gives null here, and calling Close on it throws.
-            LibPcapLiveDevice tp = (LibPcapLiveDevice)net_card_dic[net_card_name];
+            LibPcapLiveDevice dev = (LibPcapLiveDevice)net_card_dic[net_card_name];
             // libpcap on Linux does not end a read on a quiet card at its timeout, so the capture
             // thread may wait in it, holding the lock, for ever: pcap_breakloop (which SharpPcap
             // keeps internal) wakes it, its read then fails and the thread ends.
-            if (tp.Opened)
+            if (dev.Opened)
             {
                 typeof(PcapDevice).Assembly.GetType("SharpPcap.LibPcap.LibPcapSafeNativeMethods")
-                    .GetMethod("pcap_breakloop", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { tp.Handle });
+                    .GetMethod("pcap_breakloop", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { dev.Handle });
             }
             // 等待收包线程读完当前的包再关闭
-            lock (tp)
+            lock (dev)
             {
-                tp.Close();
+                dev.Close();
             }
-            return;
         }
         #endregion
 
