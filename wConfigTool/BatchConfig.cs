@@ -157,7 +157,7 @@ namespace wConfigTool
             {
                 JObject o = (JObject)JsonConvert.DeserializeObject(ResultString);
                 JArray jsonTpl = (JArray)o["tpl"];
-                Get_SingleConfigWin(jsonTpl);
+                Get_BatchConfigWin(jsonTpl);
             }
             catch (Exception)
             {
@@ -190,7 +190,7 @@ namespace wConfigTool
 
         }
 
-        private void Get_SingleConfigWin(JArray TplArray)
+        private void Get_BatchConfigWin(JArray TplArray)
         {
             for (int i = 0; i < TplArray.Count; i++)
             {
@@ -237,7 +237,7 @@ namespace wConfigTool
                         Creat_Control((JObject)ChildArray1[i], ControlName);
                     }
                     // check_form and form both leave CurCheckFormName set after their children, so
-                    // the next top-level control resets it in Get_SingleConfigWin.
+                    // the next top-level control resets it in Get_BatchConfigWin.
                     DistanceY += EveryAddY;
                     break;
                 case "form":
