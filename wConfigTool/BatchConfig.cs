@@ -585,11 +585,11 @@ namespace wConfigTool
         private void PasswordShow_Click(System.Object sender, System.EventArgs e)
         {
             PictureBox SenderBtn = (PictureBox)sender;
-            string Name = SenderBtn.Name;
-            int indexOf = Name.IndexOf("visible");
+            string PicName = SenderBtn.Name;
+            int indexOf = PicName.IndexOf("visible");
             // Recovers the TextBox name by removing the "visible" suffix added in Creat_Input.
-            string Name2 = Name.Substring(0, indexOf);
-            TextBox SenderTxt = (TextBox)this.Controls.Find(Name2, true)[0];
+            string TextName = PicName.Substring(0, indexOf);
+            TextBox SenderTxt = (TextBox)this.Controls.Find(TextName, true)[0];
             if (SenderTxt.UseSystemPasswordChar)
             {
                 SenderTxt.UseSystemPasswordChar = false;
@@ -605,8 +605,8 @@ namespace wConfigTool
         private void CurCheck_CheckedChanged(object sender, EventArgs e)
         {
             CheckBox SenderCheckBox = (CheckBox)sender;
-            string Name = SenderCheckBox.Name + "Group";
-            GroupBox MyGroup = (GroupBox)this.Controls.Find(Name, true)[0];
+            string GroupName = SenderCheckBox.Name + "Group";
+            GroupBox MyGroup = (GroupBox)this.Controls.Find(GroupName, true)[0];
             bool CheckIsEnable = SenderCheckBox.Checked;
             // A short limits the count to 32767 entries, which is far above any group size.
             short len = 0;//数量是16位
@@ -705,8 +705,8 @@ namespace wConfigTool
                     if (this.InputNameToValid.Contains(ControlName))
                     {
                         JObject ValidJson = (JObject)this.InputNameToValid[ControlName];
-                        string ValdType = ValidJson["vtype"].ToString();
-                        if (ValdType == "ip")
+                        string ValidType = ValidJson["vtype"].ToString();
+                        if (ValidType == "ip")
                         {
                             TextBox SenderTxt2 = (TextBox)this.Controls.Find(ControlName + IpFinallyFlag, true)[0];
                             if (!Flag)
@@ -1084,11 +1084,11 @@ namespace wConfigTool
                             // SelectedIndex must be 0 or more here; Test_UserInput has already
                             // rejected enabled combo boxes with no selection before this thread is
                             // started.
-                            string Keys = SelectInfo.SelectIndexToKey[SenderSel.SelectedIndex];
-                            var Values = int.Parse(Keys);
+                            string OptionKey = SelectInfo.SelectIndexToKey[SenderSel.SelectedIndex];
+                            var KeyValue = int.Parse(OptionKey);
                             writer.WriteStartObject();
                             writer.WritePropertyName(CurKey);
-                            writer.WriteValue(Values);
+                            writer.WriteValue(KeyValue);
                             writer.WriteEndObject();
                         }
                         break;
@@ -1422,10 +1422,10 @@ namespace wConfigTool
             // The 16-byte header must be present before any header field is read.
             if (null == Data || Data.Length < 16)
                 return;
-            var temp = new byte[2];
-            Buffer.BlockCopy(Data, 0, temp, 0, 2);
-            Byte[] temp2 = MyTool.ReverseBytes(temp);
-            ushort Head = BitConverter.ToUInt16(temp2, 0);
+            var HeadBytes = new byte[2];
+            Buffer.BlockCopy(Data, 0, HeadBytes, 0, 2);
+            Byte[] HeadBytes2 = MyTool.ReverseBytes(HeadBytes);
+            ushort Head = BitConverter.ToUInt16(HeadBytes2, 0);
             // Only datagrams whose first two bytes, read big-endian, equal 0xB999 are handled;
             // everything else is ignored apart from the log line.
             if (MyTool.PACKET_HEAD == Head)
