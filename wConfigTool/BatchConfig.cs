@@ -1316,10 +1316,10 @@ namespace wConfigTool
         }
         private void OpenSendPacket()
         {
-            UInt32 DeviceIndex = 0;
+            int DeviceIndex = 0;
             foreach (DictionaryEntry item in MyGlobalVar.SelectSerialNumList)
             {
-                string OriginalString = PackedJson[(int)DeviceIndex++];
+                string OriginalString = PackedJson[DeviceIndex++];
                 string SerialNumber = (String)item.Key;
                 // The payload handed to Get_SendConfigData is UTF-8, while the copy written to the
                 // per-device file uses the system default code page; the two byte arrays differ
